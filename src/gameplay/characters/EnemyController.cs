@@ -1,6 +1,5 @@
 using com.ixvoto.gameplay.combat;
 using com.ixvoto.gameplay.movement;
-using com.ixvoto.gameplay.states;
 using Mirror;
 using System.Collections;
 using System.Linq;

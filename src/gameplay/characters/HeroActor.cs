@@ -27,6 +27,13 @@ namespace com.ixvoto.gameplay.characters
         {
             base.OnStartServer();
             LoadHeroName();
+
+            // The controlling player's connection gets authority over this hero.
+            var player = HeroGameConfiguration.Instance.GetPlayerControllingHero(heroType);
+            if (player != null)
+            {
+                netIdentity.AssignClientAuthority(player.connectionToClient);
+            }
         }
 
         /// <summary>

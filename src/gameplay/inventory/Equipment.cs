@@ -114,6 +114,12 @@ namespace com.ixvoto.gameplay.inventory {
 
 
         // PRIVATE
+        private void ClientEquipmentItemsUpdated(SyncDictionary<EquipLocation, string>.Operation op, EquipLocation key, string item) {
+            SynchronizeItems();
+
+            ClientEquipmentUpdated?.Invoke();
+        }
+
         private void SynchronizeItems() {
             items.Clear();
 

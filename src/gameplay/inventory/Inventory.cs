@@ -74,6 +74,10 @@ namespace com.ixvoto.gameplay.inventory {
             return items[index];
         }
 
+        private void ClientInventoryItemsUpdated(SyncList<string>.Operation op, int index, string oldItem, string newItem) {
+            SynchronizeItems();
+        }
+
         private void SynchronizeItems() {
             items.Clear();
             

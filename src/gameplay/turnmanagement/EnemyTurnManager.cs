@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using com.ixvoto.gameplay.characters;
-using com.ixvoto.gameplay.common;
 using com.ixvoto.gameplay.spells;
 
 namespace com.ixvoto.gameplay.turnmanagement
@@ -25,21 +24,20 @@ namespace com.ixvoto.gameplay.turnmanagement
 
         private void OnEnable()
         {
-            // We can run into situations where the server can act as a server, and act as a client
-            // ("host" in mirror). Handling for this by checking.
-            if (NetworkManager.singleton.mode == NetworkManagerMode.Host)
+            // Server events are raised on a server or a host ("host" in mirror is both); a
+            // client-only instance never hears them, so it does not subscribe.
+            if (NetworkManager.singleton.mode == NetworkManagerMode.ClientOnly)
                 return;
 
-            // Skipped on a host, so a host never runs enemy turns from this component.
             TurnManager.ServerTurnStarted += HandleTurnStarted;
             TurnManager.ServerTurnEnded += HandleTurnEnded;
         }
 
         private void OnDisable()
         {
-            // We can run into situations where the server can act as a server, and act as a client
-            // ("host" in mirror). Handling for this by checking.
-            if (NetworkManager.singleton.mode == NetworkManagerMode.Host)
+            // Server events are raised on a server or a host ("host" in mirror is both); a
+            // client-only instance never hears them, so it does not subscribe.
+            if (NetworkManager.singleton.mode == NetworkManagerMode.ClientOnly)
                 return;
 
             TurnManager.ServerTurnStarted -= HandleTurnStarted;

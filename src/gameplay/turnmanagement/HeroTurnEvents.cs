@@ -24,11 +24,11 @@ namespace com.ixvoto.gameplay.turnmanagement
 
         private void OnEnable()
         {
-            // We can run into situations where the server can act as a server, and act as a client
-            // ("host" in mirror). Handling for this by checking.
-            if (NetworkManager.singleton.mode != NetworkManagerMode.Host)
+            // Server events are raised on a server or a host ("host" in mirror is both); a
+            // client-only instance never hears them, so it does not subscribe.
+            if (NetworkManager.singleton.mode != NetworkManagerMode.ClientOnly)
             {
-                // Turn hooks are skipped on a host, but the sync callback below is always hooked.
+                // Turn hooks are skipped on a client-only instance, but the sync callback below is always hooked.
                 TurnManager.ServerTurnStarted += TurnManager_ServerTurnStarted;
                 TurnManager.ServerTurnEnded += TurnManager_ServerTurnEnded;
             }
@@ -37,9 +37,9 @@ namespace com.ixvoto.gameplay.turnmanagement
 
         private void OnDisable()
         {
-            // We can run into situations where the server can act as a server, and act as a client
-            // ("host" in mirror). Handling for this by checking.
-            if (NetworkManager.singleton.mode != NetworkManagerMode.Host)
+            // Server events are raised on a server or a host ("host" in mirror is both); a
+            // client-only instance never hears them, so it does not subscribe.
+            if (NetworkManager.singleton.mode != NetworkManagerMode.ClientOnly)
             {
                 TurnManager.ServerTurnStarted -= TurnManager_ServerTurnStarted;
                 TurnManager.ServerTurnEnded -= TurnManager_ServerTurnEnded;

@@ -10,7 +10,6 @@ using com.ixvoto.gameplay.ui;
 using com.ixvoto.gameplay.treasure;
 using com.ixvoto.gameplay.saving;
 using com.ixvoto.gameplay.characters;
-using com.ixvoto.gameplay.logic;
 using com.ixvoto.gameplay.traps;
 using UnityEngine.Events;
 using com.ixvoto.gameplay.discovery;

@@ -111,3 +111,74 @@ namespace com.ixvoto.gameplay.turnmanagement.turnevents
         public override HeroTurnEventType EventType => HeroTurnEventType.RollMovementStarted;
     }
 }
+
+namespace com.ixvoto.gameplay.turnmanagement.turnevents
+{
+    /// <summary>
+    /// First event of every hero turn.
+    /// </summary>
+    [Serializable]
+    public class TurnStartEvent : HeroTurnEvent
+    {
+        public override HeroTurnEventType EventType => HeroTurnEventType.TurnStart;
+    }
+}
+namespace com.ixvoto.gameplay.turnmanagement.turnevents
+{
+    /// <summary>
+    /// A spear trap that did no damage leaves the turn's actions allowed.
+    /// </summary>
+    [Serializable]
+    public class TriggerSpearTrapEvent : HeroTurnEvent
+    {
+        public TriggerSpearTrapEvent(int damageTaken)
+        {
+            this.damageTaken = damageTaken;
+        }
+
+        public override HeroTurnEventType EventType => HeroTurnEventType.TriggerSpearTrap;
+        public int DamageTaken => this.damageTaken;
+
+        private int damageTaken;
+    }
+}
+namespace com.ixvoto.gameplay.turnmanagement.turnevents
+{
+    [Serializable]
+    public class TriggerPitTrapEvent : HeroTurnEvent
+    {
+        public override HeroTurnEventType EventType => HeroTurnEventType.TriggerPitTrap;
+    }
+}
+namespace com.ixvoto.gameplay.turnmanagement.turnevents
+{
+    [Serializable]
+    public class TriggerFallingRockTrapEvent : HeroTurnEvent
+    {
+        public override HeroTurnEventType EventType => HeroTurnEventType.TriggerFallingRockTrap;
+    }
+}
+namespace com.ixvoto.gameplay.turnmanagement.turnevents
+{
+    [Serializable]
+    public class SearchForTreasureEvent : HeroTurnEvent
+    {
+        public override HeroTurnEventType EventType => HeroTurnEventType.SearchForTreasure;
+    }
+}
+namespace com.ixvoto.gameplay.turnmanagement.turnevents
+{
+    [Serializable]
+    public class SearchForTrapsEvent : HeroTurnEvent
+    {
+        public override HeroTurnEventType EventType => HeroTurnEventType.SearchForTraps;
+    }
+}
+namespace com.ixvoto.gameplay.turnmanagement.turnevents
+{
+    [Serializable]
+    public class SearchForSecretDoorsEvent : HeroTurnEvent
+    {
+        public override HeroTurnEventType EventType => HeroTurnEventType.SearchForSecretDoors;
+    }
+}

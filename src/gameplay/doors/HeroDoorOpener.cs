@@ -1,0 +1,55 @@
+using System;
+using com.ixvoto.gameplay.turnmanagement.turnvalidators;
+using Mirror;
+using UnityEngine;
+
+namespace com.ixvoto.gameplay.doors
+{
+    /// <summary>
+    /// Lets the owning client ask the server to open a door next to this hero.
+    /// </summary>
+    public class HeroDoorOpener : NetworkBehaviour
+    {
+        /// <summary>This is invoked on the server after the hero opened a door</summary>
+        public static event Action<HeroDoorOpener, Door> ServerDoorOpened;
+
+        [Client]
+        public void OpenDoor(Door door)
+        {
+            CmdOpenDoor(door);
+        }
+
+        /// <summary>
+        /// Only a visible, closed door on a cell orthogonally next to the hero opens.
+        /// </summary>
+        [Command]
+        private void CmdOpenDoor(Door door)
+        {
+            if (door.IsOpen || door.IsHidden)
+            {
+                return;
+            }
+
+            if (!IsNextToHero(door))
+            {
+                return;
+            }
+
+            if (!CanOpenDoorsTurnValidator.CanOpenDoors(gameObject))
+            {
+                return;
+            }
+
+            door.ServerOpen();
+            ServerDoorOpened?.Invoke(this, door);
+        }
+
+        private bool IsNextToHero(Door door)
+        {
+            Vector3Int heroCell = Vector3Int.RoundToInt(transform.position);
+            Vector3Int doorCell = Vector3Int.RoundToInt(door.transform.position);
+
+            return Mathf.Abs(heroCell.x - doorCell.x) + Mathf.Abs(heroCell.z - doorCell.z) == 1;
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using com.ixvoto.gameplay.characters;
+using com.ixvoto.gameplay.combat;
+using com.ixvoto.gameplay.spells;
+using com.ixvoto.gameplay.turnmanagement;
+using UnityEngine;
+
+namespace com.ixvoto.gameplay.ui
+{
+    /// <summary>
+    /// On a visible enemy: the local turn hero attacks it while attacking is active, or casts the
+    /// chosen spell on it when the spell targets enemies.
+    /// </summary>
+    public class EnemyRaycastSelectable : RaycastSelectable
+    {
+        protected override bool ValidateSelectionAllowed()
+        {
+            HeroController hero = GetLocalTurnHero();
+
+            if (hero == null || hero.Busy || !GetComponent<EnemyActor>().IsEnemyActive)
+            {
+                return false;
+            }
+
+            if (hero.AttackActive)
+            {
+                return AttackLogic.IsValidHeroAttack(hero.gameObject, gameObject);
+            }
+
+            return hero.CastSpellActive && SpellTargetsThisEnemy(hero.CastSpellCard);
+        }
+
+        protected override void ProcessClicked()
+        {
+            HeroController hero = GetLocalTurnHero();
+
+            if (hero.AttackActive)
+            {
+                hero.Attack(gameObject);
+            }
+            else
+            {
+                hero.CastSpell(gameObject);
+            }
+        }
+
+        private bool SpellTargetsThisEnemy(SpellCard spell)
+        {
+            if (spell == null)
+            {
+                return false;
+            }
+
+            switch (spell.GetSpellTargets())
+            {
+                case SpellTargets.VisibleEnemies:
+                    return true;
+                case SpellTargets.VisibleEnemiesWithNonZeroMind:
+                    return GetComponent<EnemyStats>().MindPoints != 0;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// The hero whose turn it is, when this client controls it; else null.
+        /// </summary>
+        private static HeroController GetLocalTurnHero()
+        {
+            TurnManager turnManager = FindObjectOfType<TurnManager>();
+
+            if (turnManager == null || !turnManager.CurrentTurn.IsPlayerTurn || turnManager.CurrentTurn.HeroGameObject == null)
+            {
+                return null;
+            }
+
+            HeroController hero = turnManager.CurrentTurn.HeroGameObject.GetComponent<HeroController>();
+
+            if (hero == null || !hero.hasAuthority)
+            {
+                return null;
+            }
+
+            return hero;
+        }
+    }
+}

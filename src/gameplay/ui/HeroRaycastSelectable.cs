@@ -1,0 +1,52 @@
+using com.ixvoto.gameplay.characters;
+using com.ixvoto.gameplay.spells;
+using com.ixvoto.gameplay.turnmanagement;
+using UnityEngine;
+
+namespace com.ixvoto.gameplay.ui
+{
+    /// <summary>
+    /// On a hero: the local turn hero casts the chosen spell on it when the spell targets heroes.
+    /// </summary>
+    public class HeroRaycastSelectable : RaycastSelectable
+    {
+        protected override bool ValidateSelectionAllowed()
+        {
+            HeroController hero = GetLocalTurnHero();
+
+            if (hero == null || hero.Busy || !hero.CastSpellActive || hero.CastSpellCard == null)
+            {
+                return false;
+            }
+
+            return hero.CastSpellCard.GetSpellTargets() == SpellTargets.VisibleHeroes;
+        }
+
+        protected override void ProcessClicked()
+        {
+            GetLocalTurnHero().CastSpell(gameObject);
+        }
+
+        /// <summary>
+        /// The hero whose turn it is, when this client controls it; else null.
+        /// </summary>
+        private static HeroController GetLocalTurnHero()
+        {
+            TurnManager turnManager = FindObjectOfType<TurnManager>();
+
+            if (turnManager == null || !turnManager.CurrentTurn.IsPlayerTurn || turnManager.CurrentTurn.HeroGameObject == null)
+            {
+                return null;
+            }
+
+            HeroController hero = turnManager.CurrentTurn.HeroGameObject.GetComponent<HeroController>();
+
+            if (hero == null || !hero.hasAuthority)
+            {
+                return null;
+            }
+
+            return hero;
+        }
+    }
+}

@@ -1,0 +1,169 @@
+// Stand-in for the Unity engine (no asset database here): ScriptableObject, Resources reading the
+// game's JSON assets, and the attributes the scripts carry.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+    }
+
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
+    }
+
+    /// <summary>
+    /// Assets are JSON files under "Resources/" beside the game's assembly, one an asset:
+    /// {"type": "Full.Type.Name", "name": "...", "fields": {"field": value, ...}}. Enums by name;
+    /// a Sprite, AudioClip or Texture2D field gets a blank placeholder of the given name.
+    /// Each file is made once; later loads give the same instances.
+    /// </summary>
+    public static class Resources
+    {
+        private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var found = new List<T>();
+            string dir = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+            if (!Directory.Exists(dir))
+                return found.ToArray();
+            string[] files = Directory.GetFiles(dir, "*.json", SearchOption.AllDirectories);
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string file in files)
+                if (Load(file) is T asset)
+                    found.Add(asset);
+            return found.ToArray();
+        }
+
+        private static Object Load(string file)
+        {
+            if (cache.TryGetValue(file, out Object cached))
+                return cached;
+            using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
+            JsonElement root = doc.RootElement;
+            string typeName = root.GetProperty("type").GetString();
+            Type type = Engine.FindType(typeName);
+            Object asset = null;
+            if (type == null)
+                Debug.LogError($"Resources: no type '{typeName}' for {file}");
+            else
+            {
+                asset = typeof(ScriptableObject).IsAssignableFrom(type)
+                    ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+                asset.name = root.TryGetProperty("name", out JsonElement n) ? n.GetString() : Path.GetFileNameWithoutExtension(file);
+                if (root.TryGetProperty("fields", out JsonElement fields))
+                    foreach (JsonProperty p in fields.EnumerateObject())
+                    {
+                        FieldInfo f = Engine.FindField(type, p.Name);
+                        if (f == null)
+                            Debug.LogError($"Resources: no field '{p.Name}' on {type.Name} in {file}");
+                        else
+                            f.SetValue(asset, Convert(p.Value, f.FieldType));
+                    }
+                (asset as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+            }
+            cache[file] = asset;
+            return asset;
+        }
+
+        private static object Convert(JsonElement value, Type type)
+        {
+            if (value.ValueKind == JsonValueKind.Null)
+                return null;
+            if (type.IsEnum)
+                return value.ValueKind == JsonValueKind.String ? Enum.Parse(type, value.GetString()) : Enum.ToObject(type, value.GetInt32());
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                var placeholder = (Object)Activator.CreateInstance(type, true);
+                placeholder.name = value.GetString();
+                return placeholder;
+            }
+            bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            if (type.IsArray || isList)
+            {
+                Type element = isList ? type.GetGenericArguments()[0] : type.GetElementType();
+                var items = new List<object>();
+                foreach (JsonElement item in value.EnumerateArray())
+                    items.Add(Convert(item, element));
+                Array array = Array.CreateInstance(element, items.Count);
+                for (int i = 0; i < items.Count; i++)
+                    array.SetValue(items[i], i);
+                return isList ? Activator.CreateInstance(type, array) : array;
+            }
+            return JsonSerializer.Deserialize(value.GetRawText(), type, options);
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class HeaderAttribute : Attribute
+    {
+        public HeaderAttribute(string header) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TextAreaAttribute : Attribute
+    {
+        public TextAreaAttribute() { }
+        public TextAreaAttribute(int minLines, int maxLines) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public RangeAttribute(float min, float max) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class CreateAssetMenuAttribute : Attribute
+    {
+        public string menuName { get; set; }
+        public string fileName { get; set; }
+        public int order { get; set; }
+    }
+
+    /// <summary>AddComponent adds the required components first when missing.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+    }
+
+    public enum RuntimeInitializeLoadType
+    {
+        AfterSceneLoad = 0,
+        BeforeSceneLoad = 1,
+        AfterAssembliesLoaded = 2,
+        BeforeSplashScreen = 3,
+        SubsystemRegistration = 4,
+    }
+
+    /// <summary>Engine.Start runs these static methods once.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
+    {
+        public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
+        public RuntimeInitializeLoadType loadType { get; }
+    }
+}

@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine (no renderer or audio device here): renderers and materials with
+// colours, blank named placeholders for textures, sprites and clips; PlayOneShot prints the clip.
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private Material m_Material;
+        private bool ownMaterial;
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+
+        /// <summary>This renderer's own material (copied from the shared one on first use).</summary>
+        public Material material
+        {
+            get
+            {
+                if (!ownMaterial)
+                {
+                    m_Material = m_Material == null ? new Material() : new Material(m_Material);
+                    ownMaterial = true;
+                }
+                return m_Material;
+            }
+            set
+            {
+                m_Material = value;
+                ownMaterial = false;
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Material() { }
+        public Material(Material source) { name = source.name; color = source.color; }
+    }
+
+    public class Texture : Object { }
+
+    public class Texture2D : Texture
+    {
+        private Texture2D() { }
+        public Texture2D(int width, int height) { }
+    }
+
+    public class Sprite : Object
+    {
+        private Sprite() { }
+        /// <summary>A blank sprite with that name.</summary>
+        public static Sprite Create(string name) => new Sprite { name = name };
+    }
+
+    public class AudioClip : Object
+    {
+        private AudioClip() { }
+        /// <summary>A blank clip with that name.</summary>
+        public static AudioClip Create(string name) => new AudioClip { name = name };
+    }
+
+    public class AudioSource : Behaviour
+    {
+        /// <summary>Prints "Sound: name" (nothing for no clip).</summary>
+        public void PlayOneShot(AudioClip clip)
+        {
+            if (clip != null)
+                Engine.Out.WriteLine("Sound: " + clip.name);
+        }
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+    }
+}

@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine (no engine here): virtual Time, Debug (prints to the console) and
+// Application (OpenURL prints the address, Quit ends the console run).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>Virtual time: each Engine.Frame adds Engine.FrameDelta (scaled by timeScale).</summary>
+    public static class Time
+    {
+        internal static double timeAsDouble, realtimeAsDouble;
+        public static float time => (float)timeAsDouble;
+        public static float deltaTime { get; private set; } = Engine.FrameDelta;
+        public static float realtimeSinceStartup => (float)realtimeAsDouble;
+        public static int frameCount { get; private set; }
+        public static float timeScale { get; set; } = 1f;
+
+        internal static void Advance()
+        {
+            frameCount++;
+            deltaTime = Engine.FrameDelta * timeScale;
+            timeAsDouble += (double)Engine.FrameDelta * timeScale;
+            realtimeAsDouble += Engine.FrameDelta;
+        }
+
+        internal static void Reset()
+        {
+            timeAsDouble = realtimeAsDouble = 0;
+            frameCount = 0;
+            timeScale = 1f;
+            deltaTime = Engine.FrameDelta;
+        }
+    }
+
+    /// <summary>Writes to Engine.Output (the console unless the host redirects it).</summary>
+    public static class Debug
+    {
+        public static void Log(object message) => Engine.Out.WriteLine(message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogWarning(object message) => Engine.Out.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Engine.Out.WriteLine("Error: " + message);
+    }
+
+    public static class Application
+    {
+        /// <summary>Raised by Quit, after OnApplicationQuit has run on the live behaviours.</summary>
+        public static event Action quitting;
+
+        public static void OpenURL(string url) => Engine.Out.WriteLine("OpenURL: " + url);
+
+        /// <summary>Sets Engine.QuitRequested; the console run ends after the current command.</summary>
+        public static void Quit()
+        {
+            if (Engine.QuitRequested)
+                return;
+            Engine.QuitRequested = true;
+            foreach (Component c in Engine.components.ToArray())
+                if (c is Behaviour b && b.enableCalled)
+                    Engine.Call(b, "OnApplicationQuit");
+            quitting?.Invoke();
+        }
+
+        /// <summary>$HQ_DATA_PATH, else ~/.local/share/ixvoto/HeroQuest; made on use.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("HQ_DATA_PATH");
+                if (string.IsNullOrEmpty(path))
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
+                        Environment.SpecialFolderOption.Create), "ixvoto", "HeroQuest");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+    }
+}

@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine (no engine here): Transform with a position (parent position plus
+// local position, no rotation or scale maths), parent and ordered children.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        [SerializeField] private Vector3 m_LocalPosition;
+        [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
+        private Transform parentTransform;
+        internal readonly List<Transform> children = new List<Transform>();
+
+        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
+
+        public Vector3 position
+        {
+            get => parentTransform == null ? m_LocalPosition : parentTransform.position + m_LocalPosition;
+            set => m_LocalPosition = parentTransform == null ? value : value - parentTransform.position;
+        }
+
+        public Quaternion rotation { get => m_LocalRotation; set => m_LocalRotation = value; }
+        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform root => parentTransform == null ? this : parentTransform.root;
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+
+        public void SetParent(Transform parent) => SetParent(parent, true);
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (parent == parentTransform)
+                return;
+            bool was = gameObject.activeInHierarchy;
+            Vector3 world = position;
+            Unlink();
+            Link(parent);
+            if (worldPositionStays)
+                position = world;
+            Engine.ActiveChanged(gameObject, was);
+        }
+
+        /// <summary>Puts this last under the parent, or last among the scene's roots.</summary>
+        internal void Link(Transform parent)
+        {
+            parentTransform = parent;
+            if (parent != null)
+                parent.children.Add(this);
+            else if (gameObject.isPrefab)
+                Engine.prefabs.Add(gameObject);
+            else
+                Engine.roots.Add(gameObject);
+        }
+
+        internal void Unlink()
+        {
+            if (parentTransform != null)
+                parentTransform.children.Remove(this);
+            else
+            {
+                Engine.roots.Remove(gameObject);
+                Engine.prefabs.Remove(gameObject);
+            }
+            parentTransform = null;
+        }
+
+        /// <summary>The children at the time of the call, in order.</summary>
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+    }
+}
