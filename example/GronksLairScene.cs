@@ -26,7 +26,7 @@ namespace example
     /// <summary>
     /// "Gronks Lair": a small board of its own inside GameMap's bounds, its pieces and the game's UI.
     /// Board (x right, z up), walls round it:
-    ///   stairway x1-2 z1-2 (the heroes start there), corridor z2 x3-10 with a hidden pit trap at (7,2);
+    ///   stairway x1-2 z1-2 (the heroes start there), corridor z2 x3-10 with a hidden pit trap at (5,2);
     ///   room 1 x1-5 z4-8 behind the door at (4,3), an Orc at (3,6) shown when that door opens;
     ///   room 2 x7-10 z4-8 behind the door at (9,3), a hidden door at (6,6) between the rooms.
     /// </summary>
@@ -84,12 +84,12 @@ namespace example
 
             GameObject trap = Networked("Pit Trap");
             trap.tag = "Trap";
-            trap.transform.position = new Vector3(7, 0, 2);
+            trap.transform.position = new Vector3(5, 0, 2);
             trap.AddComponent<BoxCollider>();
             trap.AddComponent<MeshRenderer>();
             Engine.SetField(trap.AddComponent<SearchableTrap>(), "trapType", SearchableTrap.TrapType.Pit);
 
-            GameObject orc = Monster(Networked("Orc"), "Orc", 6, 3, 2, 2, 1);
+            GameObject orc = Monster(Make.Obj("Orc"), "Orc", 6, 3, 2, 2, 1);
             orc.transform.position = new Vector3(3, 0, 6);
 
             Door("Door", 4, 3, false, orc.GetComponent<VisibilityActivator>());
@@ -104,9 +104,9 @@ namespace example
         }
 
         /// <summary>A scene object the server spawns.</summary>
-        static GameObject Networked(string name, Transform parent = null)
+        static GameObject Networked(string name)
         {
-            GameObject gameObject = Make.Obj(name, parent);
+            GameObject gameObject = Make.Obj(name);
             gameObject.AddComponent<NetworkIdentity>();
             return gameObject;
         }
@@ -162,14 +162,12 @@ namespace example
         }
 
         /// <summary>
-        /// A monster: its pieces stay on the root, the model (collider tagged Enemy and mesh) is a
-        /// child hidden until the VisibilityActivator shows it.
+        /// A monster (scene object or prefab): its pieces stay on the root, the model (collider
+        /// tagged Enemy and mesh) is a child hidden until the VisibilityActivator shows it.
         /// </summary>
         static GameObject Monster(GameObject monster, string name, int movement, int attack, int defend, int body, int mind)
         {
-            if (monster.GetComponent<NetworkIdentity>() == null)
-                monster.AddComponent<NetworkIdentity>();
-
+            monster.AddComponent<NetworkIdentity>();
             GameObject model = Make.Obj(name + " Model", monster.transform, false);
             model.tag = "Enemy";
             model.AddComponent<BoxCollider>();
@@ -182,7 +180,7 @@ namespace example
             Engine.SetField(stats, "defenseDice", defend);
             Engine.SetField(stats, "bodyPoints", body);
             Engine.SetField(stats, "mindPoints", mind);
-            Engine.SetField(stats, "deathAudio", Clip(name + " Death"));
+            Engine.SetField(stats, "deathAudio", AudioClip.Create(name + " Death"));
             monster.AddComponent<EnemyController>();
             monster.AddComponent<CharacterMover>();
             monster.AddComponent<EnemyAttacker>();
@@ -210,11 +208,6 @@ namespace example
             path.SetActive(false);
             Engine.SetField(selector, "pathDisplay", path);
             return selector;
-        }
-
-        static AudioClip Clip(string name)
-        {
-            return AudioClip.Create(name);
         }
 
         static void BuildUi()
@@ -289,8 +282,8 @@ namespace example
 
             Engine.SetField(rollUi, "dice", dice);
             Engine.SetField(rollUi, "displayActivators", new[] { panel });
-            Engine.SetField(rollUi, "diceShaking", Clip("Dice Shaking"));
-            Engine.SetField(rollUi, "diceRoll", Clip("Dice Roll"));
+            Engine.SetField(rollUi, "diceShaking", AudioClip.Create("Dice Shaking"));
+            Engine.SetField(rollUi, "diceRoll", AudioClip.Create("Dice Roll"));
         }
 
         static void BuildMessageBox()

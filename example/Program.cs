@@ -46,13 +46,16 @@ namespace example
     /// </summary>
     public static class Game
     {
-        /// <summary>Starts the engine, seeds Random, registers the scenes and makes the NetworkManager.</summary>
+        /// <summary>Starts the engine, seeds Random, registers the scenes, makes the NetworkManager and runs its first frame.</summary>
         public static void Setup(int seed = 1)
         {
             Engine.Start();
             UnityEngine.Random.InitState(seed);
             Scenes.RegisterAll();
             Scenes.CreateNetworkManager();
+            // The NetworkManager's Start (it forgets players of earlier runs) runs on the first
+            // frame, before anyone can host.
+            Engine.Frame();
         }
 
         /// <summary>Host, advertise on the LAN and load the first quest.</summary>
@@ -61,6 +64,8 @@ namespace example
             NetworkManager.singleton.StartHost();
             UnityEngine.Object.FindObjectOfType<HQNetworkDiscovery>().AdvertiseServer();
             QuestNavigator.NavigateToFirstQuest();
+            // The quest's first frame: Start has hidden the hidden traps and doors.
+            Engine.Frame();
         }
 
         /// <summary>Loads the page that lists the games advertised on the LAN.</summary>

@@ -12,10 +12,7 @@ namespace Mirror
     }
 
     [AttributeUsage(AttributeTargets.Method)]
-    public class CommandAttribute : Attribute
-    {
-        public bool requiresAuthority = true;
-    }
+    public class CommandAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class ClientRpcAttribute : Attribute { }

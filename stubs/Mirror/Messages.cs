@@ -10,13 +10,9 @@ namespace Mirror
     public enum SceneOperation : byte { Normal, LoadAdditive, UnloadAdditive }
 
     public struct ReadyMessage : NetworkMessage { }
-
     public struct NotReadyMessage : NetworkMessage { }
-
     public struct AddPlayerMessage : NetworkMessage { }
-
     public struct ObjectSpawnStartedMessage : NetworkMessage { }
-
     public struct ObjectSpawnFinishedMessage : NetworkMessage { }
 
     public struct SceneMessage : NetworkMessage

@@ -48,17 +48,11 @@ namespace Mirror
         internal int ComponentIndex => Array.IndexOf(netIdentity.NetworkBehaviours, this);
 
         public virtual void OnStartServer() { }
-
         public virtual void OnStopServer() { }
-
         public virtual void OnStartClient() { }
-
         public virtual void OnStopClient() { }
-
         public virtual void OnStartLocalPlayer() { }
-
         public virtual void OnStartAuthority() { }
-
         public virtual void OnStopAuthority() { }
 
         internal void SnapshotSyncVars()

@@ -23,7 +23,7 @@ namespace Mirror
         public bool isLocalPlayer => (object)NetworkClient.localPlayer == this;
 
         /// <summary>Owned by the local client's connection.</summary>
-        public bool hasAuthority => connectionToClient != null && connectionToClient == NetworkClient.connection;
+        public bool hasAuthority => isClient && connectionToClient != null && connectionToClient == NetworkClient.connection;
 
         /// <summary>The NetworkBehaviours of this object, in component order.</summary>
         public NetworkBehaviour[] NetworkBehaviours => behaviours ??= GetComponents<NetworkBehaviour>();
@@ -72,7 +72,7 @@ namespace Mirror
 
         private void StartAuthority()
         {
-            if (!isClient || !hasAuthority || authorityStarted)
+            if (!hasAuthority || authorityStarted)
             {
                 return;
             }

@@ -29,7 +29,6 @@ namespace Mirror
         }
 
         public virtual void Start() { }
-
         public virtual void LateUpdate() { }
 
         /// <summary>Forgets the network state (no callbacks) when the singleton goes.</summary>
@@ -202,7 +201,6 @@ namespace Mirror
         }
 
         public virtual void OnServerChangeScene(string newSceneName) { }
-
         public virtual void OnServerSceneChanged(string sceneName) { }
 
         public virtual void OnClientConnect(NetworkConnection conn)
@@ -218,9 +216,7 @@ namespace Mirror
         }
 
         public virtual void OnClientDisconnect(NetworkConnection conn) { }
-
         public virtual void OnClientNotReady(NetworkConnection conn) { }
-
         public virtual void OnClientChangeScene(string newSceneName, SceneOperation sceneOperation, bool customHandling) { }
 
         public virtual void OnClientSceneChanged(NetworkConnection conn)
@@ -236,15 +232,10 @@ namespace Mirror
         }
 
         public virtual void OnStartHost() { }
-
         public virtual void OnStartServer() { }
-
         public virtual void OnStartClient() { }
-
         public virtual void OnStopHost() { }
-
         public virtual void OnStopServer() { }
-
         public virtual void OnStopClient() { }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
         /// <summary>Set on the root of a template made by Engine.Prefab.</summary>
         internal bool isPrefab;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool asRoot)
@@ -59,9 +57,8 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent required in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type t in new[] { required.m_Type0, required.m_Type1 })
-                    if (t != null && GetComponent(t) == null)
-                        AddComponent(t);
+                if (GetComponent(required.m_Type0) == null)
+                    AddComponent(required.m_Type0);
             Component c = Attach((Component)Activator.CreateInstance(type, true));
             if (c is Behaviour b && activeInHierarchy && Engine.deferDepth == 0)
                 b.AwakeAndEnable();

@@ -44,11 +44,9 @@ namespace UnityEngine
                 go.transform.root.gameObject.kept = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
-
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
+        public static T FindObjectOfType<T>() where T : Object
         {
-            List<T> found = Engine.FindAll<T>(includeInactive);
+            List<T> found = Engine.FindAll<T>(false);
             return found.Count > 0 ? found[0] : null;
         }
 

@@ -36,7 +36,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Out.WriteLine(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Engine.Out.WriteLine("Warning: " + message);
         public static void LogError(object message) => Engine.Out.WriteLine("Error: " + message);
     }
@@ -60,7 +59,7 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
-        /// <summary>$HQ_DATA_PATH, else ~/.local/share/ixvoto/HeroQuest; made on use.</summary>
+        /// <summary>$HQ_DATA_PATH, else ~/.local/share/ixvoto/game; made on use.</summary>
         public static string persistentDataPath
         {
             get
@@ -68,7 +67,7 @@ namespace UnityEngine
                 string path = Environment.GetEnvironmentVariable("HQ_DATA_PATH");
                 if (string.IsNullOrEmpty(path))
                     path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
-                        Environment.SpecialFolderOption.Create), "ixvoto", "HeroQuest");
+                        Environment.SpecialFolderOption.Create), "ixvoto", "game");
                 Directory.CreateDirectory(path);
                 return path;
             }

@@ -6,7 +6,7 @@ namespace com.ixvoto.gameplay.inventory
     /// <summary>
     /// Weapon that sets the attack dice and how far the hero can attack while equipped.
     /// </summary>
-    [CreateAssetMenu(menuName = "HeroQuest/Inventory/Weapon Item")]
+    [CreateAssetMenu(menuName = "Inventory/Weapon Item")]
     public class WeaponItem : EquipableItem
     {
         [Tooltip("Number of attack dice rolled with this weapon")]

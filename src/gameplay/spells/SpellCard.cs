@@ -7,7 +7,7 @@ namespace com.ixvoto.gameplay.spells
     /// <summary>
     /// One spell card: its family, its effect and what it may target.
     /// </summary>
-    [CreateAssetMenu(menuName = "HeroQuest/Spells/Spell Card")]
+    [CreateAssetMenu(menuName = "Spells/Spell Card")]
     public class SpellCard : ScriptableObject, ISerializationCallbackReceiver
     {
         [Tooltip("Auto-generated UUID for saving/loading. Clear this field if you want to generate a new one.")]

@@ -6,7 +6,7 @@ namespace com.ixvoto.gameplay.treasure
     /// <summary>
     /// One card of the treasure deck and what drawing it does to the searching hero.
     /// </summary>
-    [CreateAssetMenu(menuName = "HeroQuest/Treasure/Treasure Card")]
+    [CreateAssetMenu(menuName = "Treasure/Treasure Card")]
     public class TreasureCard : ScriptableObject
     {
         [Tooltip("Unique id of this card.")]

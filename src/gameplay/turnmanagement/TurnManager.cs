@@ -196,10 +196,14 @@ namespace com.ixvoto.gameplay.turnmanagement
                 turns[currentTurnIndex].IsPlayerTurn &&
                 turns[currentTurnIndex].HeroGameObject != null &&
                 turns[currentTurnIndex].HeroGameObject.GetComponent<HeroStats>() != null &&
-                turns[currentTurnIndex].HeroGameObject.GetComponent<HeroStats>().BodyPoints <= 0
+                turns[currentTurnIndex].HeroGameObject.GetComponent<HeroStats>().Health <= 0
             );
 
-            // Kill off any of the hero's that are out of commission
+            // The index should now point to the correct next player and turn
+            this.ServerStartTurn(turns[currentTurnIndex]);
+
+            // Kill off any of the hero's that are out of commission, once the dead hero's own turn
+            // has ended, so removing it does not end its turn again
             this.KillOffDeadPlayers();
 
             // If there's only 1 turn left, all of the heroes are dead
@@ -210,14 +214,11 @@ namespace com.ixvoto.gameplay.turnmanagement
 
                 return;
             }
-
-            // The index should now point to the correct next player and turn
-            this.ServerStartTurn(turns[currentTurnIndex]);
         }
 
         /// <summary>
         /// Heroes with Health at or below zero are removed from the turn order and destroyed on the
-        /// network. This check uses Health, while the skip above uses BodyPoints.
+        /// network. This check uses Health, as the skip above does.
         /// </summary>
         [Server]
         private void KillOffDeadPlayers()

@@ -139,8 +139,8 @@ namespace com.ixvoto.quest.common
                 return;
             }
 
-            FindObjectOfType<TurnManager>().RemoveHeroTurns(heroActor.gameObject);
             herosExited.Add(heroActor.HeroType);
+            FindObjectOfType<TurnManager>().RemoveHeroTurns(heroActor.gameObject);
             NetworkServer.Destroy(heroActor.gameObject);
         }
 
