@@ -46,7 +46,10 @@ namespace example
     /// </summary>
     public static class Game
     {
-        /// <summary>Starts the engine, seeds Random, registers the scenes, makes the NetworkManager and runs its first frame.</summary>
+        /// <summary>
+        /// Starts the engine, seeds Random, registers the scenes, makes the NetworkManager and runs
+        /// its first frame.
+        /// </summary>
         public static void Setup(int seed = 1)
         {
             Engine.Start();
@@ -82,9 +85,8 @@ namespace example
             if (manager == null)
                 return;
 
-            if (NetworkServer.active && NetworkClient.active)
-                manager.StopHost();
-            else if (NetworkServer.active)
+            // On a host StopServer stops the host, its client first.
+            if (NetworkServer.active)
                 manager.StopServer();
             else if (NetworkClient.active)
                 manager.StopClient();

@@ -35,8 +35,6 @@ namespace com.ixvoto.gameplay.saving
 
         private static string NewSaveFilePath()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
-
             int saveNumber = 1;
             string filePath = Path.Combine(Application.persistentDataPath, $"save{saveNumber}.json");
             while (File.Exists(filePath))
