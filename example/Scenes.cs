@@ -83,6 +83,7 @@ namespace example
             LanGameRowController rowController = row.AddComponent<LanGameRowController>();
             Make.AddButton(row, rowController.RowClicked);
             Engine.SetField(rowController, "hostNameText", Make.Text("Host Name", row.transform));
+            Engine.SetField(rowController, "addressText", Make.Text("Address", row.transform));
             Engine.SetField(rowController, "playersText", Make.Text("Players", row.transform));
 
             GameObject page = Make.Obj("Multiplayer LAN Page");

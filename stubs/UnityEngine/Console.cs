@@ -120,8 +120,11 @@ namespace UnityEngine
             Output = output;
             try
             {
+                // At a terminal the game goes on running frames in real time while it waits for a
+                // line (a host keeps answering LAN discovery); piped input runs only its commands.
+                bool live = input == Console.In && !Console.IsInputRedirected;
                 string line;
-                while (!QuitRequested && (line = input.ReadLine()) != null)
+                while (!QuitRequested && (line = live ? ReadLineLive(input) : input.ReadLine()) != null)
                 {
                     output.WriteLine("> " + line);
                     if (!Execute(line))
@@ -132,6 +135,14 @@ namespace UnityEngine
             {
                 Output = before;
             }
+        }
+
+        private static string ReadLineLive(TextReader input)
+        {
+            System.Threading.Tasks.Task<string> pending = System.Threading.Tasks.Task.Run(input.ReadLine);
+            while (!pending.Wait((int)(FrameDelta * 1000)))
+                Frame();
+            return pending.Result;
         }
 
         private static string TryClick(string name)

@@ -5,13 +5,16 @@ using UnityEngine;
 namespace com.ixvoto.menu.multiplayerlanpage
 {
     /// <summary>
-    /// One game found on the LAN: shows its host and player count and reports a click to its
+    /// One game found on the LAN: shows its host, address and player count and reports a click to its
     /// owner.
     /// </summary>
     public class LanGameRowController : MonoBehaviour
     {
         [SerializeField]
         private TMP_Text hostNameText = null;
+
+        [SerializeField]
+        private TMP_Text addressText = null;
 
         [SerializeField]
         private TMP_Text playersText = null;
@@ -26,6 +29,7 @@ namespace com.ixvoto.menu.multiplayerlanpage
             this.owner = owner;
 
             hostNameText.text = hostName;
+            addressText.text = uri.ToString();
             playersText.text = $"Players: {currentPlayers}";
         }
 
