@@ -1,6 +1,5 @@
 using com.ixvoto.gameplay.characters;
 using com.ixvoto.gameplay.doors;
-using com.ixvoto.gameplay.turnmanagement;
 using UnityEngine;
 
 namespace com.ixvoto.gameplay.ui
@@ -29,28 +28,6 @@ namespace com.ixvoto.gameplay.ui
         protected override void ProcessClicked()
         {
             GetLocalTurnHero().GetComponent<HeroDoorOpener>().OpenDoor(GetComponent<Door>());
-        }
-
-        /// <summary>
-        /// The hero whose turn it is, when this client controls it; else null.
-        /// </summary>
-        private static HeroController GetLocalTurnHero()
-        {
-            TurnManager turnManager = FindObjectOfType<TurnManager>();
-
-            if (turnManager == null || !turnManager.CurrentTurn.IsPlayerTurn || turnManager.CurrentTurn.HeroGameObject == null)
-            {
-                return null;
-            }
-
-            HeroController hero = turnManager.CurrentTurn.HeroGameObject.GetComponent<HeroController>();
-
-            if (hero == null || !hero.hasAuthority)
-            {
-                return null;
-            }
-
-            return hero;
         }
     }
 }

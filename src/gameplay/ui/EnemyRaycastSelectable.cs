@@ -1,7 +1,6 @@
 using com.ixvoto.gameplay.characters;
 using com.ixvoto.gameplay.combat;
 using com.ixvoto.gameplay.spells;
-using com.ixvoto.gameplay.turnmanagement;
 using UnityEngine;
 
 namespace com.ixvoto.gameplay.ui
@@ -59,28 +58,6 @@ namespace com.ixvoto.gameplay.ui
                 default:
                     return false;
             }
-        }
-
-        /// <summary>
-        /// The hero whose turn it is, when this client controls it; else null.
-        /// </summary>
-        private static HeroController GetLocalTurnHero()
-        {
-            TurnManager turnManager = FindObjectOfType<TurnManager>();
-
-            if (turnManager == null || !turnManager.CurrentTurn.IsPlayerTurn || turnManager.CurrentTurn.HeroGameObject == null)
-            {
-                return null;
-            }
-
-            HeroController hero = turnManager.CurrentTurn.HeroGameObject.GetComponent<HeroController>();
-
-            if (hero == null || !hero.hasAuthority)
-            {
-                return null;
-            }
-
-            return hero;
         }
     }
 }

@@ -1,4 +1,6 @@
+using com.ixvoto.gameplay.characters;
 using com.ixvoto.gameplay.interaction;
+using com.ixvoto.gameplay.turnmanagement;
 using UnityEngine;
 
 namespace com.ixvoto.gameplay.ui
@@ -124,6 +126,28 @@ namespace com.ixvoto.gameplay.ui
         protected virtual void ProcessHoveredRemoved()
         {
 
+        }
+
+        /// <summary>
+        /// The hero whose turn it is, when this client controls it; else null.
+        /// </summary>
+        protected static HeroController GetLocalTurnHero()
+        {
+            TurnManager turnManager = FindObjectOfType<TurnManager>();
+
+            if (turnManager == null || !turnManager.CurrentTurn.IsPlayerTurn || turnManager.CurrentTurn.HeroGameObject == null)
+            {
+                return null;
+            }
+
+            HeroController hero = turnManager.CurrentTurn.HeroGameObject.GetComponent<HeroController>();
+
+            if (hero == null || !hero.hasAuthority)
+            {
+                return null;
+            }
+
+            return hero;
         }
     }
 }
