@@ -20,7 +20,7 @@ static class TestWorld
     /// <summary>What Debug.Log, sounds and logged exceptions printed since Begin.</summary>
     public static StringWriter Log { get; private set; }
 
-    public static void Begin()
+    public static void Begin(int seed = 1)
     {
         Engine.RegisterScene(Board, () => { });
         // The last test's objects go first, while the NetworkManager their OnDisable reads lives.
@@ -28,7 +28,7 @@ static class TestWorld
             SceneManager.LoadScene(Board);
         Engine.Reset();
         Engine.Output = Log = new StringWriter();
-        Game.Setup();
+        Game.Setup(seed);
     }
 
     public static void Host()

@@ -199,21 +199,23 @@ namespace com.ixvoto.gameplay.turnmanagement
                 turns[currentTurnIndex].HeroGameObject.GetComponent<HeroStats>().Health <= 0
             );
 
-            // The index should now point to the correct next player and turn
-            this.ServerStartTurn(turns[currentTurnIndex]);
-
-            // Kill off any of the hero's that are out of commission, once the dead hero's own turn
-            // has ended, so removing it does not end its turn again
-            this.KillOffDeadPlayers();
-
-            // If there's only 1 turn left, all of the heroes are dead
+            // If no hero is left alive, all of the heroes are dead
                 // Call EndMission which will display the fail state right away
-            if(this.turns.Count == 1)
+            if(!turns.Any(turn => turn.IsPlayerTurn && turn.HeroGameObject != null && turn.HeroGameObject.GetComponent<HeroStats>().Health > 0))
             {
                 FindObjectOfType<QuestBase>().InitiateEndMission();
 
                 return;
             }
+
+            // The index should now point to the correct next player and turn; it is read before
+            // dead heroes' turns are removed, which shifts the list
+            TurnManager.GameTurn nextTurn = turns[currentTurnIndex];
+
+            // Kill off any of the hero's that are out of commission
+            this.KillOffDeadPlayers();
+
+            this.ServerStartTurn(nextTurn);
         }
 
         /// <summary>
@@ -232,7 +234,11 @@ namespace com.ixvoto.gameplay.turnmanagement
 
             foreach(HeroStats heroStat in heroStats)
             {
-                if(heroStat.Health <= 0)
+                // The hero whose turn is ending goes at the next change of turn, so that removing it
+                // does not end its turn again; a hero already removed (its object stays until the
+                // end of the frame) is not removed twice
+                if(heroStat.Health <= 0 && heroStat.gameObject != currentTurn.HeroGameObject &&
+                    turns.Any(turn => turn.HeroGameObject == heroStat.gameObject))
                 {
                     // The turn entry is removed before the object is destroyed, because the
                     // removal matches on that same object.
