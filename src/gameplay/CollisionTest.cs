@@ -17,6 +17,15 @@ namespace com.ixvoto.gameplay
         /// <summary>Cells no path may go through.</summary>
         public static readonly string[] MOVEMENT_BLOCKING_ARRAY = { "Wall", "Door" };
 
+        /// <summary>The four cells sharing a side with a cell.</summary>
+        internal static readonly Vector3Int[] NEIGHBOUR_OFFSETS =
+        {
+            new Vector3Int(1, 0, 0),
+            new Vector3Int(-1, 0, 0),
+            new Vector3Int(0, 0, 1),
+            new Vector3Int(0, 0, -1),
+        };
+
         /// <summary>
         /// A little under half a cell, so a neighbour's collider is never touched.
         /// </summary>

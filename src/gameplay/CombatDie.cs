@@ -28,5 +28,17 @@ namespace com.ixvoto.gameplay
 
             return face < 5 ? Faces.WhiteShield : Faces.BlackShield;
         }
+
+        public static Faces[] Roll(int dice)
+        {
+            Faces[] faces = new Faces[dice];
+
+            for (int i = 0; i < dice; i++)
+            {
+                faces[i] = Roll();
+            }
+
+            return faces;
+        }
     }
 }

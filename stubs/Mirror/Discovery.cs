@@ -1,7 +1,6 @@
 // Stand-in for Mirror's NetworkDiscoveryBase: real UDP on one machine or a LAN. The server listens
 // on serverBroadcastListenPort and answers requests; the client sends its request to broadcastAddress
-// (HQ_DISCOVERY_ADDRESS overrides it) now and every second. Datagrams are received in the background
-// and handled on the main loop (Update).
+// now and every second. Datagrams are received in the background and handled on the main loop (Update).
 using System;
 using System.Collections.Concurrent;
 using System.Net;
@@ -63,10 +62,7 @@ namespace Mirror.Discovery
             {
                 return;
             }
-            NetworkWriter writer = new NetworkWriter();
-            writer.WriteUInt64(SecretHandshake);
-            writer.Write(response);
-            byte[] bytes = writer.ToArray();
+            byte[] bytes = Pack(response);
             serverUdpClient.Send(bytes, bytes.Length, endpoint);
         }
 
@@ -115,23 +111,24 @@ namespace Mirror.Discovery
         private void SendRequest()
         {
             nextRequestTime = Time.realtimeSinceStartup + 1f;
-            string address = Environment.GetEnvironmentVariable("HQ_DISCOVERY_ADDRESS");
-            if (string.IsNullOrEmpty(address))
-            {
-                address = broadcastAddress;
-            }
-            NetworkWriter writer = new NetworkWriter();
-            writer.WriteUInt64(SecretHandshake);
-            writer.Write(GetRequest());
-            byte[] bytes = writer.ToArray();
+            byte[] bytes = Pack(GetRequest());
             try
             {
-                clientUdpClient.Send(bytes, bytes.Length, new IPEndPoint(IPAddress.Parse(address), serverBroadcastListenPort));
+                clientUdpClient.Send(bytes, bytes.Length, new IPEndPoint(IPAddress.Parse(broadcastAddress), serverBroadcastListenPort));
             }
             catch (SocketException e)
             {
-                Debug.LogWarning($"Discovery: cannot send to {address}: {e.Message}");
+                Debug.LogWarning($"Discovery: cannot send to {broadcastAddress}: {e.Message}");
             }
+        }
+
+        /// <summary>The protocol tag, then the message written with its Writer&lt;T&gt;.</summary>
+        private static byte[] Pack<T>(T message)
+        {
+            NetworkWriter writer = new NetworkWriter();
+            writer.WriteUInt64(SecretHandshake);
+            writer.Write(message);
+            return writer.ToArray();
         }
 
         private async Task ReceiveLoop(UdpClient socket)

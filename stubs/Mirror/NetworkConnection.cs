@@ -21,8 +21,6 @@ namespace Mirror
         {
             this.connectionId = connectionId;
         }
-
-        public override string ToString() => $"connection({connectionId})";
     }
 
     /// <summary>A connection as the server sees it.</summary>

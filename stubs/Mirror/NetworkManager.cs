@@ -14,8 +14,6 @@ namespace Mirror
 
         public GameObject playerPrefab;
 
-        public bool autoCreatePlayer = true;
-
         public string networkAddress = "localhost";
 
         public NetworkManagerMode mode { get; private set; }
@@ -205,14 +203,7 @@ namespace Mirror
 
         public virtual void OnClientConnect(NetworkConnection conn)
         {
-            if (!NetworkClient.ready)
-            {
-                NetworkClient.Ready();
-            }
-            if (autoCreatePlayer && NetworkClient.localPlayer == null)
-            {
-                NetworkClient.AddPlayer();
-            }
+            ReadyAndAddPlayer();
         }
 
         public virtual void OnClientDisconnect(NetworkConnection conn) { }
@@ -221,11 +212,17 @@ namespace Mirror
 
         public virtual void OnClientSceneChanged(NetworkConnection conn)
         {
+            ReadyAndAddPlayer();
+        }
+
+        /// <summary>The client becomes ready and asks for its player object when it has none.</summary>
+        private void ReadyAndAddPlayer()
+        {
             if (!NetworkClient.ready)
             {
                 NetworkClient.Ready();
             }
-            if (autoCreatePlayer && NetworkClient.localPlayer == null)
+            if (NetworkClient.localPlayer == null)
             {
                 NetworkClient.AddPlayer();
             }

@@ -17,11 +17,9 @@ namespace Mirror
     {
         private readonly BinaryReader reader;
 
-        public NetworkReader(byte[] bytes) : this(new ArraySegment<byte>(bytes)) { }
-
-        public NetworkReader(ArraySegment<byte> segment)
+        public NetworkReader(byte[] bytes)
         {
-            reader = new BinaryReader(new MemoryStream(segment.Array, segment.Offset, segment.Count, false));
+            reader = new BinaryReader(new MemoryStream(bytes, false));
         }
 
         /// <summary>Reads a value with the registered Reader&lt;T&gt;.</summary>

@@ -25,8 +25,6 @@ namespace Mirror
 
         public byte[] ToArray() => stream.ToArray();
 
-        public ArraySegment<byte> ToArraySegment() => new ArraySegment<byte>(stream.GetBuffer(), 0, (int)stream.Length);
-
         /// <summary>Writes the value with the registered Writer&lt;T&gt;.</summary>
         public void Write<T>(T value) => Writer<T>.write(this, value);
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 
 namespace Mirror
 {
+    /// <summary>An IList&lt;T&gt; (the game wraps it in a ReadOnlyCollection).</summary>
     public class SyncList<T> : IList<T>
     {
         public enum Operation : byte { OP_ADD, OP_CLEAR, OP_INSERT, OP_REMOVEAT, OP_SET }
@@ -91,7 +92,7 @@ namespace Mirror
         IEnumerator IEnumerable.GetEnumerator() => objects.GetEnumerator();
     }
 
-    public class SyncDictionary<TKey, TValue> : IDictionary<TKey, TValue>
+    public class SyncDictionary<TKey, TValue>
     {
         public enum Operation : byte { OP_ADD, OP_CLEAR, OP_REMOVE, OP_SET }
 
@@ -103,12 +104,6 @@ namespace Mirror
         private readonly Dictionary<TKey, TValue> objects = new Dictionary<TKey, TValue>();
 
         public int Count => objects.Count;
-
-        public bool IsReadOnly => false;
-
-        public ICollection<TKey> Keys => objects.Keys;
-
-        public ICollection<TValue> Values => objects.Values;
 
         public TValue this[TKey key]
         {
@@ -143,22 +138,8 @@ namespace Mirror
             Callback?.Invoke(Operation.OP_CLEAR, default, default);
         }
 
-        public bool ContainsKey(TKey key) => objects.ContainsKey(key);
-
         public bool TryGetValue(TKey key, out TValue value) => objects.TryGetValue(key, out value);
 
         public Dictionary<TKey, TValue>.Enumerator GetEnumerator() => objects.GetEnumerator();
-
-        IEnumerator<KeyValuePair<TKey, TValue>> IEnumerable<KeyValuePair<TKey, TValue>>.GetEnumerator() => objects.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => objects.GetEnumerator();
-
-        void ICollection<KeyValuePair<TKey, TValue>>.Add(KeyValuePair<TKey, TValue> item) => Add(item.Key, item.Value);
-
-        bool ICollection<KeyValuePair<TKey, TValue>>.Contains(KeyValuePair<TKey, TValue> item) => ((ICollection<KeyValuePair<TKey, TValue>>)objects).Contains(item);
-
-        void ICollection<KeyValuePair<TKey, TValue>>.CopyTo(KeyValuePair<TKey, TValue>[] array, int arrayIndex) => ((ICollection<KeyValuePair<TKey, TValue>>)objects).CopyTo(array, arrayIndex);
-
-        bool ICollection<KeyValuePair<TKey, TValue>>.Remove(KeyValuePair<TKey, TValue> item) => ((ICollection<KeyValuePair<TKey, TValue>>)this).Contains(item) && Remove(item.Key);
     }
 }

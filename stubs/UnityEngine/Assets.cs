@@ -10,8 +10,7 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 
     public interface ISerializationCallbackReceiver
@@ -58,18 +57,16 @@ namespace UnityEngine
                 Debug.LogError($"Resources: no type '{typeName}' for {file}");
             else
             {
-                asset = typeof(ScriptableObject).IsAssignableFrom(type)
-                    ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
-                asset.name = root.TryGetProperty("name", out JsonElement n) ? n.GetString() : Path.GetFileNameWithoutExtension(file);
-                if (root.TryGetProperty("fields", out JsonElement fields))
-                    foreach (JsonProperty p in fields.EnumerateObject())
-                    {
-                        FieldInfo f = Engine.FindField(type, p.Name);
-                        if (f == null)
-                            Debug.LogError($"Resources: no field '{p.Name}' on {type.Name} in {file}");
-                        else
-                            f.SetValue(asset, Convert(p.Value, f.FieldType));
-                    }
+                asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = root.GetProperty("name").GetString();
+                foreach (JsonProperty p in root.GetProperty("fields").EnumerateObject())
+                {
+                    FieldInfo f = Engine.FindField(type, p.Name);
+                    if (f == null)
+                        Debug.LogError($"Resources: no field '{p.Name}' on {type.Name} in {file}");
+                    else
+                        f.SetValue(asset, Convert(p.Value, f.FieldType));
+                }
                 (asset as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             }
             cache[file] = asset;
@@ -78,27 +75,13 @@ namespace UnityEngine
 
         private static object Convert(JsonElement value, Type type)
         {
-            if (value.ValueKind == JsonValueKind.Null)
-                return null;
             if (type.IsEnum)
-                return value.ValueKind == JsonValueKind.String ? Enum.Parse(type, value.GetString()) : Enum.ToObject(type, value.GetInt32());
+                return Enum.Parse(type, value.GetString());
             if (typeof(Object).IsAssignableFrom(type))
             {
                 var placeholder = (Object)Activator.CreateInstance(type, true);
                 placeholder.name = value.GetString();
                 return placeholder;
-            }
-            bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
-            if (type.IsArray || isList)
-            {
-                Type element = isList ? type.GetGenericArguments()[0] : type.GetElementType();
-                var items = new List<object>();
-                foreach (JsonElement item in value.EnumerateArray())
-                    items.Add(Convert(item, element));
-                Array array = Array.CreateInstance(element, items.Count);
-                for (int i = 0; i < items.Count; i++)
-                    array.SetValue(items[i], i);
-                return isList ? Activator.CreateInstance(type, array) : array;
             }
             return JsonSerializer.Deserialize(value.GetRawText(), type, options);
         }
@@ -120,11 +103,7 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
+    public sealed class TextAreaAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
@@ -142,19 +121,13 @@ namespace UnityEngine
 
     public enum RuntimeInitializeLoadType
     {
-        AfterSceneLoad = 0,
-        BeforeSceneLoad = 1,
-        AfterAssembliesLoaded = 2,
-        BeforeSplashScreen = 3,
-        SubsystemRegistration = 4,
+        BeforeSceneLoad,
     }
 
     /// <summary>Engine.Start runs these static methods once.</summary>
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
-        public RuntimeInitializeLoadType loadType { get; }
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
@@ -76,8 +75,6 @@ namespace UnityEngine
             if (routine != null)
                 routine.done = true;
         }
-
-        public void StopAllCoroutines() => Coroutines.StopAll(this);
 
         /// <summary>Calls the method (private ones too) after the given seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Coroutines.Invoke(this, methodName, time);

@@ -30,7 +30,7 @@ namespace UnityEngine
         public static string Show()
         {
             var sb = new StringBuilder();
-            foreach (GameObject go in Hierarchy(false))
+            foreach (GameObject go in Hierarchy())
                 foreach (Component c in go.components)
                 {
                     if (c is TMP_Text text && text.enabled)
@@ -178,12 +178,7 @@ namespace UnityEngine
             var end = from.GetComponentInChildren<IEndDragHandler>();
             if (begin == null && drag == null && end == null)
                 return $"nothing to drag on '{fromName}'";
-            var data = new PointerEventData
-            {
-                position = to.transform.position,
-                pointerEnter = to,
-                pointerCurrentRaycast = new RaycastResult { gameObject = to },
-            };
+            var data = new PointerEventData { position = to.transform.position, pointerEnter = to };
             try
             {
                 begin?.OnBeginDrag(data);
@@ -209,43 +204,20 @@ namespace UnityEngine
                 index = k;
                 name = name.Substring(0, hash);
             }
-            List<GameObject> matches = Hierarchy(false).FindAll(o => o.name == name && filter(o));
+            List<GameObject> matches = Hierarchy().FindAll(o => o.name == name && filter(o));
             return index >= 0 && index < matches.Count ? matches[index] : null;
         }
 
-        /// <summary>"A -> B", "\"A b\" \"C d\"" or "A B".</summary>
+        /// <summary>"A -> B" (names with spaces) or "A B".</summary>
         private static bool SplitNames(string text, out string first, out string second)
         {
+            string[] names = text.Contains(" -> ") ? text.Split(" -> ") : text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             first = second = null;
-            int arrow = text.IndexOf(" -> ", StringComparison.Ordinal);
-            if (arrow >= 0)
-            {
-                first = text.Substring(0, arrow).Trim();
-                second = text.Substring(arrow + 4).Trim();
-                return first.Length > 0 && second.Length > 0;
-            }
-            var names = new List<string>();
-            int i = 0;
-            while (i < text.Length)
-            {
-                if (text[i] == ' ')
-                {
-                    i++;
-                    continue;
-                }
-                char stop = text[i] == '"' ? '"' : ' ';
-                int start = stop == '"' ? i + 1 : i;
-                int endAt = text.IndexOf(stop, start);
-                if (endAt < 0)
-                    endAt = text.Length;
-                names.Add(text.Substring(start, endAt - start));
-                i = endAt + 1;
-            }
-            if (names.Count != 2)
+            if (names.Length != 2)
                 return false;
-            first = names[0];
-            second = names[1];
-            return true;
+            first = names[0].Trim();
+            second = names[1].Trim();
+            return first.Length > 0 && second.Length > 0;
         }
     }
 }

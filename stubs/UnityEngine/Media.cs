@@ -5,28 +5,11 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private Material m_Material;
-        private bool ownMaterial;
+        private Material ownMaterial;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 
-        /// <summary>This renderer's own material (copied from the shared one on first use).</summary>
-        public Material material
-        {
-            get
-            {
-                if (!ownMaterial)
-                {
-                    m_Material = m_Material == null ? new Material() : new Material(m_Material);
-                    ownMaterial = true;
-                }
-                return m_Material;
-            }
-            set
-            {
-                m_Material = value;
-                ownMaterial = false;
-            }
-        }
+        /// <summary>This renderer's own material (made on first use, never shared with a clone).</summary>
+        public Material material => ownMaterial ??= new Material();
     }
 
     public class MeshRenderer : Renderer { }
@@ -34,8 +17,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; }
     }
 
     public class Texture : Object { }
@@ -49,8 +30,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         private Sprite() { }
-        /// <summary>A blank sprite with that name.</summary>
-        public static Sprite Create(string name) => new Sprite { name = name };
     }
 
     public class AudioClip : Object

@@ -23,7 +23,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => $"{name} ({GetType().FullName})";
@@ -46,29 +45,22 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            List<T> found = Engine.FindAll<T>(false);
+            List<T> found = Engine.FindAll<T>();
             return found.Count > 0 ? found[0] : null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll<T>(false).ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.FindAll<T>(includeInactive).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll<T>().ToArray();
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, true, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Clone(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, true, null);
+        /// <summary>No rotation is kept (transforms have none).</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Clone(original, parent, false, position, rotation);
+            Clone(original, parent, false, position);
 
-        private static T Clone<T>(T original, Transform parent, bool keepLocal, Vector3? position, Quaternion? rotation) where T : Object
+        /// <summary>Clones a GameObject, or a component's GameObject (giving the cloned component).</summary>
+        private static T Clone<T>(T original, Transform parent, bool keepLocal, Vector3? position) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = (Object)((Object)original).MemberwiseClone();
-                copy.name = original.name + "(Clone)";
-                return (T)copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(source, map);
             root.name = source.name + "(Clone)";
@@ -80,8 +72,6 @@ namespace UnityEngine
                 root.transform.position = position.Value;
             else if (!keepLocal)
                 root.transform.position = source.transform.position;
-            if (rotation.HasValue)
-                root.transform.rotation = rotation.Value;
             Engine.Activate(root);
             return (T)map[original];
         }
@@ -112,7 +102,7 @@ namespace UnityEngine
 
         private static bool Copyable(Type t)
         {
-            if (typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t) || t == typeof(string) || t.IsPrimitive || t.IsEnum)
+            if (typeof(Object).IsAssignableFrom(t) || typeof(UnityEvent).IsAssignableFrom(t) || t == typeof(string) || t.IsPrimitive || t.IsEnum)
                 return true;
             if (typeof(Delegate).IsAssignableFrom(t))
                 return false;
@@ -132,7 +122,7 @@ namespace UnityEngine
                     return null;
                 case Object o:
                     return map.TryGetValue(o, out object mapped) ? mapped : o;
-                case UnityEventBase e:
+                case UnityEvent e:
                     return e.Copy(map);
                 case string:
                     return value;

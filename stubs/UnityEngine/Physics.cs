@@ -30,9 +30,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
@@ -75,7 +73,7 @@ namespace UnityEngine
                     hit = near <= far;
                 }
                 if (hit)
-                    hits.Add(new RaycastHit { collider = c, distance = near, point = ray.origin + ray.direction * near });
+                    hits.Add(new RaycastHit { collider = c, distance = near });
             }
             return hits.ToArray();
         }
@@ -95,20 +93,15 @@ namespace UnityEngine
     {
         private static Camera standIn;
 
-        /// <summary>The active camera tagged MainCamera, else the first active one, else a default.</summary>
+        /// <summary>The active camera tagged MainCamera, else a default one.</summary>
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (Component c in Engine.components)
-                    if (c is Camera cam && cam.enableCalled)
-                    {
-                        if (cam.CompareTag("MainCamera"))
-                            return cam;
-                        first ??= cam;
-                    }
-                return first ?? (standIn ??= new Camera());
+                    if (c is Camera cam && cam.enableCalled && cam.CompareTag("MainCamera"))
+                        return cam;
+                return standIn ??= new Camera();
             }
         }
 

@@ -42,12 +42,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>Raised by Quit, after OnApplicationQuit has run on the live behaviours.</summary>
-        public static event Action quitting;
-
         public static void OpenURL(string url) => Engine.Out.WriteLine("OpenURL: " + url);
 
-        /// <summary>Sets Engine.QuitRequested; the console run ends after the current command.</summary>
+        /// <summary>OnApplicationQuit on the live behaviours; the console run ends after the current command.</summary>
         public static void Quit()
         {
             if (Engine.QuitRequested)
@@ -56,7 +53,6 @@ namespace UnityEngine
             foreach (Component c in Engine.components.ToArray())
                 if (c is Behaviour b && b.enableCalled)
                     Engine.Call(b, "OnApplicationQuit");
-            quitting?.Invoke();
         }
 
         /// <summary>$HQ_DATA_PATH, else ~/.local/share/ixvoto/game; made on use.</summary>

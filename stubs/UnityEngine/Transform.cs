@@ -8,11 +8,8 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         [SerializeField] private Vector3 m_LocalPosition;
-        [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
         private Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
-
-        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 
         public Vector3 position
         {
@@ -20,8 +17,7 @@ namespace UnityEngine
             set => m_LocalPosition = parentTransform == null ? value : value - parentTransform.position;
         }
 
-        public Quaternion rotation { get => m_LocalRotation; set => m_LocalRotation = value; }
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
 

@@ -6,47 +6,27 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
-        internal readonly List<Delegate> listeners = new List<Delegate>();
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
 
-        public void RemoveAllListeners() => listeners.Clear();
-
-        /// <summary>For Instantiate: listeners on cloned objects are bound to the clones.</summary>
-        internal UnityEventBase Copy(IDictionary<object, object> map)
-        {
-            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-            foreach (Delegate d in listeners)
-                copy.listeners.Add(d.Target is Object target && map.TryGetValue(target, out object clone)
-                    ? Delegate.CreateDelegate(d.GetType(), clone, d.Method) : d);
-            return copy;
-        }
-    }
-
-    public class UnityEvent : UnityEventBase
-    {
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
 
         public void Invoke()
         {
-            foreach (Delegate d in listeners.ToArray())
-                ((UnityAction)d)();
+            foreach (UnityAction call in listeners.ToArray())
+                call();
         }
-    }
 
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-
-        public void Invoke(T0 arg0)
+        /// <summary>For Instantiate: listeners on cloned objects are bound to the clones.</summary>
+        internal UnityEvent Copy(IDictionary<object, object> map)
         {
-            foreach (Delegate d in listeners.ToArray())
-                ((UnityAction<T0>)d)(arg0);
+            var copy = new UnityEvent();
+            foreach (UnityAction call in listeners)
+                copy.listeners.Add(call.Target is Object target && map.TryGetValue(target, out object clone)
+                    ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), clone, call.Method) : call);
+            return copy;
         }
     }
 }
@@ -83,26 +63,19 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-
-    public interface IBeginDragHandler : IEventSystemHandler
+    public interface IBeginDragHandler
     {
         void OnBeginDrag(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
+    public interface IEndDragHandler
     {
         void OnEndDrag(PointerEventData eventData);
-    }
-
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
     }
 
     public class PointerEventData
@@ -110,6 +83,5 @@ namespace UnityEngine.EventSystems
         public Vector2 position;
         /// <summary>The object under the pointer.</summary>
         public GameObject pointerEnter;
-        public RaycastResult pointerCurrentRaycast;
     }
 }

@@ -24,14 +24,6 @@ namespace com.ixvoto.gameplay.characters
     /// </summary>
     public class HeroController : NetworkBehaviour
     {
-        private static readonly Vector3Int[] orthogonalOffsets =
-        {
-            new Vector3Int(1, 0, 0),
-            new Vector3Int(-1, 0, 0),
-            new Vector3Int(0, 0, 1),
-            new Vector3Int(0, 0, -1),
-        };
-
         /// <summary>Raised on the client whenever a hero's Busy changes.</summary>
         public static event Action<HeroController, bool> ClientBusyChanged;
 
@@ -87,8 +79,6 @@ namespace com.ixvoto.gameplay.characters
         [Client]
         public void RollMovement()
         {
-            if (!CanRollMovementTurnValidator.CanRollMovement(gameObject)) return;
-
             StartCoroutine(RunBusy(GetComponent<HeroMovementDiceRoller>().ClientRunRollMovement()));
         }
 
@@ -111,8 +101,6 @@ namespace com.ixvoto.gameplay.characters
         [Client]
         public void CastSpell(GameObject target)
         {
-            if (!CastSpellActive || castSpell == null) return;
-
             StartCoroutine(RunBusy(ClientRunCastSpell(castSpell, onCast, target)));
         }
 
@@ -137,8 +125,6 @@ namespace com.ixvoto.gameplay.characters
         [Client]
         public void EndTurn()
         {
-            if (!CanEndTurnValidator.CanEndTurn(gameObject)) return;
-
             StartCoroutine(RunBusy(GetComponent<HeroTurnManager>().ClientRunEndTurn()));
         }
 
@@ -202,11 +188,7 @@ namespace com.ixvoto.gameplay.characters
         private IEnumerator ServerMove(Vector3Int[] path)
         {
             int stepsRemaining = GetMovementRemainingTurnValidator.GetMovementStepsRemaining(gameObject);
-
-            if (stepsRemaining > 0)
-            {
-                yield return GetComponent<CharacterMover>().ProcessMove(new Queue<Vector3Int>(path.Take(stepsRemaining)));
-            }
+            yield return GetComponent<CharacterMover>().ProcessMove(new Queue<Vector3Int>(path.Take(stepsRemaining)));
 
             RpcActionCompleted();
         }
@@ -230,8 +212,8 @@ namespace com.ixvoto.gameplay.characters
         {
             EnemyStats enemyStats = enemy.GetComponent<EnemyStats>();
 
-            CombatDie.Faces[] attackRoll = RollCombatDice(GetComponent<HeroStats>().AttackDice);
-            CombatDie.Faces[] defendRoll = RollCombatDice(enemyStats.DefendDice);
+            CombatDie.Faces[] attackRoll = CombatDie.Roll(GetComponent<HeroStats>().AttackDice);
+            CombatDie.Faces[] defendRoll = CombatDie.Roll(enemyStats.DefendDice);
             RpcAttackRolled(enemy, attackRoll, defendRoll);
 
             int damage = attackRoll.Count(face => face == CombatDie.Faces.Skull) -
@@ -280,10 +262,10 @@ namespace com.ixvoto.gameplay.characters
             {
                 GetComponent<HeroTurnEvents>().AddEvent(new SearchForTrapsEvent());
 
-                int roomId = RoomManager.LocationToRoom(CellOf(transform));
+                int roomId = RoomManager.LocationToRoom(Vector3Int.RoundToInt(transform.position));
                 foreach (SearchableTrap trap in FindObjectsOfType<SearchableTrap>())
                 {
-                    if (RoomManager.LocationToRoom(CellOf(trap.transform)) == roomId)
+                    if (RoomManager.LocationToRoom(Vector3Int.RoundToInt(trap.transform.position)) == roomId)
                     {
                         trap.ServerReveal();
                     }
@@ -304,10 +286,10 @@ namespace com.ixvoto.gameplay.characters
             {
                 GetComponent<HeroTurnEvents>().AddEvent(new SearchForSecretDoorsEvent());
 
-                int roomId = RoomManager.LocationToRoom(CellOf(transform));
+                int roomId = RoomManager.LocationToRoom(Vector3Int.RoundToInt(transform.position));
                 foreach (Door door in FindObjectsOfType<Door>())
                 {
-                    if (door.IsHidden && IsInOrNextToRoom(CellOf(door.transform), roomId))
+                    if (door.IsHidden && IsInOrNextToRoom(Vector3Int.RoundToInt(door.transform.position), roomId))
                     {
                         door.ServerReveal();
                     }
@@ -321,31 +303,12 @@ namespace com.ixvoto.gameplay.characters
         {
             if (RoomManager.LocationToRoom(cell) == roomId) return true;
 
-            foreach (Vector3Int offset in orthogonalOffsets)
+            foreach (Vector3Int offset in CollisionTest.NEIGHBOUR_OFFSETS)
             {
                 if (RoomManager.LocationToRoom(cell + offset) == roomId) return true;
             }
 
             return false;
-        }
-
-        private static CombatDie.Faces[] RollCombatDice(int dice)
-        {
-            CombatDie.Faces[] faces = new CombatDie.Faces[dice];
-
-            for (int i = 0; i < dice; i++)
-            {
-                faces[i] = CombatDie.Roll();
-            }
-
-            return faces;
-        }
-
-        private static Vector3Int CellOf(Transform piece)
-        {
-            Vector3Int cell = Vector3Int.RoundToInt(piece.position);
-            cell.y = 0;
-            return cell;
         }
         #endregion
     }

@@ -11,14 +11,6 @@ namespace com.ixvoto.gameplay.combat
     /// </summary>
     public static class AttackLogic
     {
-        private static readonly Vector3Int[] orthogonalOffsets =
-        {
-            new Vector3Int(1, 0, 0),
-            new Vector3Int(-1, 0, 0),
-            new Vector3Int(0, 0, 1),
-            new Vector3Int(0, 0, -1),
-        };
-
         private static readonly string[] heroTag = { "Hero" };
 
         /// <summary>
@@ -31,7 +23,7 @@ namespace com.ixvoto.gameplay.combat
         /// </summary>
         public static bool IsValidEnemyAttack(Vector3Int enemyCell, out GameObject hero)
         {
-            foreach (Vector3Int offset in orthogonalOffsets)
+            foreach (Vector3Int offset in CollisionTest.NEIGHBOUR_OFFSETS)
             {
                 if (!CollisionTest.CellContains(enemyCell + offset, heroTag, out Collider hit))
                 {
@@ -52,7 +44,7 @@ namespace com.ixvoto.gameplay.combat
 
         public static bool CanEnemyAttackHeroFrom(Vector3Int cell, GameObject hero)
         {
-            return IsAdjacent(cell, CellOf(hero));
+            return IsAdjacent(cell, Vector3Int.RoundToInt(hero.transform.position));
         }
 
         /// <summary>
@@ -60,8 +52,8 @@ namespace com.ixvoto.gameplay.combat
         /// </summary>
         public static bool IsValidHeroAttack(GameObject hero, GameObject enemy)
         {
-            Vector3Int heroCell = CellOf(hero);
-            Vector3Int enemyCell = CellOf(enemy);
+            Vector3Int heroCell = Vector3Int.RoundToInt(hero.transform.position);
+            Vector3Int enemyCell = Vector3Int.RoundToInt(enemy.transform.position);
 
             switch (GetAttackType(hero))
             {
@@ -78,8 +70,7 @@ namespace com.ixvoto.gameplay.combat
 
         private static AttackTypes GetAttackType(GameObject hero)
         {
-            Equipment equipment = hero.GetComponent<Equipment>();
-            WeaponItem weapon = equipment != null ? equipment.GetItemInSlot(EquipLocation.Weapon) as WeaponItem : null;
+            WeaponItem weapon = hero.GetComponent<Equipment>().GetItemInSlot(EquipLocation.Weapon) as WeaponItem;
 
             return weapon != null ? weapon.GetAttackType() : AttackTypes.Adjacent;
         }
@@ -115,13 +106,6 @@ namespace com.ixvoto.gameplay.combat
             }
 
             return true;
-        }
-
-        private static Vector3Int CellOf(GameObject character)
-        {
-            Vector3Int cell = Vector3Int.RoundToInt(character.transform.position);
-            cell.y = 0;
-            return cell;
         }
     }
 }

@@ -17,8 +17,8 @@ namespace com.ixvoto.gameplay.combat
         {
             HeroStats heroStats = hero.GetComponent<HeroStats>();
 
-            CombatDie.Faces[] attackRoll = Roll(GetComponent<EnemyStats>().AttackDice);
-            CombatDie.Faces[] defendRoll = Roll(heroStats.DefendDice);
+            CombatDie.Faces[] attackRoll = CombatDie.Roll(GetComponent<EnemyStats>().AttackDice);
+            CombatDie.Faces[] defendRoll = CombatDie.Roll(heroStats.DefendDice);
             RpcAttackRolled(hero, attackRoll, defendRoll);
 
             int damage = attackRoll.Count(face => face == CombatDie.Faces.Skull) -
@@ -26,18 +26,6 @@ namespace com.ixvoto.gameplay.combat
             heroStats.TakeDamage(Mathf.Max(0, damage));
 
             yield break;
-        }
-
-        private static CombatDie.Faces[] Roll(int dice)
-        {
-            CombatDie.Faces[] faces = new CombatDie.Faces[dice];
-
-            for (int i = 0; i < dice; i++)
-            {
-                faces[i] = CombatDie.Roll();
-            }
-
-            return faces;
         }
 
         [ClientRpc]

@@ -22,34 +22,25 @@ namespace com.ixvoto.gameplay.doors
         /// <summary>
         /// Only a visible, closed door on a cell orthogonally next to the hero opens.
         /// </summary>
+        public bool CanOpenDoor(Door door)
+        {
+            Vector3Int heroCell = Vector3Int.RoundToInt(transform.position);
+            Vector3Int doorCell = Vector3Int.RoundToInt(door.transform.position);
+
+            return !door.IsOpen && !door.IsHidden &&
+                   Mathf.Abs(heroCell.x - doorCell.x) + Mathf.Abs(heroCell.z - doorCell.z) == 1;
+        }
+
         [Command]
         private void CmdOpenDoor(Door door)
         {
-            if (door.IsOpen || door.IsHidden)
-            {
-                return;
-            }
-
-            if (!IsNextToHero(door))
-            {
-                return;
-            }
-
-            if (!CanOpenDoorsTurnValidator.CanOpenDoors(gameObject))
+            if (!CanOpenDoor(door) || !CanOpenDoorsTurnValidator.CanOpenDoors(gameObject))
             {
                 return;
             }
 
             door.ServerOpen();
             ServerDoorOpened?.Invoke(this, door);
-        }
-
-        private bool IsNextToHero(Door door)
-        {
-            Vector3Int heroCell = Vector3Int.RoundToInt(transform.position);
-            Vector3Int doorCell = Vector3Int.RoundToInt(door.transform.position);
-
-            return Mathf.Abs(heroCell.x - doorCell.x) + Mathf.Abs(heroCell.z - doorCell.z) == 1;
         }
     }
 }

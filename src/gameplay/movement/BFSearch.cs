@@ -10,16 +10,6 @@ namespace com.ixvoto.gameplay.movement
     /// </summary>
     public static class BFSearch
     {
-        private static readonly Vector3Int[] neighbourOffsets =
-        {
-            new Vector3Int(1, 0, 0),
-            new Vector3Int(-1, 0, 0),
-            new Vector3Int(0, 0, 1),
-            new Vector3Int(0, 0, -1),
-        };
-
-        private static readonly string[] enemyTag = { "Enemy" };
-
         /// <summary>
         /// The cells from the first step to the nearest cell holding a hero, that cell included;
         /// null when no hero can be reached.
@@ -27,7 +17,6 @@ namespace com.ixvoto.gameplay.movement
         public static Vector3Int[] GetPathToClosestHero(EnemyController enemy)
         {
             Vector3Int start = Vector3Int.RoundToInt(enemy.transform.position);
-            start.y = 0;
 
             List<Vector3Int> reached = Search(start, int.MaxValue, out Dictionary<Vector3Int, Vector3Int> cameFrom);
 
@@ -46,7 +35,7 @@ namespace com.ixvoto.gameplay.movement
         /// Searches from start for at most maxSteps steps. Returns the cells reached, nearest first
         /// and start excluded; cameFrom maps each of them to the cell it was reached from.
         /// </summary>
-        public static List<Vector3Int> Search(Vector3Int start, int maxSteps, out Dictionary<Vector3Int, Vector3Int> cameFrom)
+        internal static List<Vector3Int> Search(Vector3Int start, int maxSteps, out Dictionary<Vector3Int, Vector3Int> cameFrom)
         {
             List<Vector3Int> reached = new List<Vector3Int>();
             Dictionary<Vector3Int, int> steps = new Dictionary<Vector3Int, int> { { start, 0 } };
@@ -64,7 +53,7 @@ namespace com.ixvoto.gameplay.movement
                     continue;
                 }
 
-                foreach (Vector3Int offset in neighbourOffsets)
+                foreach (Vector3Int offset in CollisionTest.NEIGHBOUR_OFFSETS)
                 {
                     Vector3Int next = current + offset;
 
@@ -86,7 +75,7 @@ namespace com.ixvoto.gameplay.movement
         /// <summary>
         /// The steps from start (excluded) to cell (included), read back through cameFrom.
         /// </summary>
-        public static Vector3Int[] PathTo(Dictionary<Vector3Int, Vector3Int> cameFrom, Vector3Int start, Vector3Int cell)
+        internal static Vector3Int[] PathTo(Dictionary<Vector3Int, Vector3Int> cameFrom, Vector3Int start, Vector3Int cell)
         {
             List<Vector3Int> path = new List<Vector3Int>();
 
@@ -108,7 +97,7 @@ namespace com.ixvoto.gameplay.movement
             }
 
             return !CollisionTest.CellContains(cell, CollisionTest.MOVEMENT_BLOCKING_ARRAY) &&
-                   !CollisionTest.CellContains(cell, enemyTag);
+                   !CollisionTest.CellContains(cell, "Enemy");
         }
     }
 }

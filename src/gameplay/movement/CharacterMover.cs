@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using com.ixvoto.gameplay.characters;
 using com.ixvoto.gameplay.turnmanagement;
 using com.ixvoto.gameplay.turnmanagement.turnevents;
 using com.ixvoto.quest.common;
@@ -26,7 +25,7 @@ namespace com.ixvoto.gameplay.movement
         [Server]
         public IEnumerator ProcessMove(Queue<Vector3Int> path)
         {
-            HeroTurnEvents heroTurnEvents = GetComponent<HeroActor>() != null ? GetComponent<HeroTurnEvents>() : null;
+            HeroTurnEvents heroTurnEvents = GetComponent<HeroTurnEvents>();
 
             while (path.Count > 0)
             {

@@ -16,7 +16,7 @@ namespace com.ixvoto.gameplay.movement
         {
             List<Vector3Int> destinations = new List<Vector3Int>();
 
-            foreach (Vector3Int cell in BFSearch.Search(CurrentCell(), steps, out _))
+            foreach (Vector3Int cell in BFSearch.Search(Vector3Int.RoundToInt(transform.position), steps, out _))
             {
                 if (!CollisionTest.CellContains(cell, "Hero"))
                 {
@@ -33,7 +33,7 @@ namespace com.ixvoto.gameplay.movement
         /// </summary>
         public Queue<Vector3Int> GetPathToCell(Vector3Int cell)
         {
-            Vector3Int start = CurrentCell();
+            Vector3Int start = Vector3Int.RoundToInt(transform.position);
             BFSearch.Search(start, int.MaxValue, out Dictionary<Vector3Int, Vector3Int> cameFrom);
 
             if (!cameFrom.ContainsKey(cell))
@@ -42,13 +42,6 @@ namespace com.ixvoto.gameplay.movement
             }
 
             return new Queue<Vector3Int>(BFSearch.PathTo(cameFrom, start, cell));
-        }
-
-        private Vector3Int CurrentCell()
-        {
-            Vector3Int cell = Vector3Int.RoundToInt(transform.position);
-            cell.y = 0;
-            return cell;
         }
     }
 }

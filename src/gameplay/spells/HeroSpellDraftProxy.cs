@@ -23,10 +23,6 @@ namespace com.ixvoto.gameplay.spells
             foreach (HeroActor hero in FindObjectsOfType<HeroActor>())
             {
                 SpellInventory spellInventory = hero.GetComponent<SpellInventory>();
-
-                if (spellInventory == null)
-                    continue;
-
                 List<SpellFamily> families = new List<SpellFamily>(GetSpellFamilies(hero.HeroType));
 
                 foreach (SpellCard spell in SpellCard.GetAllSpells())

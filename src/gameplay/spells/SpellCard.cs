@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,9 +7,9 @@ namespace com.ixvoto.gameplay.spells
     /// One spell card: its family, its effect and what it may target.
     /// </summary>
     [CreateAssetMenu(menuName = "Spells/Spell Card")]
-    public class SpellCard : ScriptableObject, ISerializationCallbackReceiver
+    public class SpellCard : ScriptableObject
     {
-        [Tooltip("Auto-generated UUID for saving/loading. Clear this field if you want to generate a new one.")]
+        [Tooltip("Unique id of this spell, sent over the network.")]
         [SerializeField] private string spellId = default;
         [Tooltip("Spell name to be displayed in UI.")]
         [SerializeField] private string spellName = default;
@@ -68,23 +67,9 @@ namespace com.ixvoto.gameplay.spells
             }
         }
 
-        void ISerializationCallbackReceiver.OnBeforeSerialize()
-        {
-            if (string.IsNullOrWhiteSpace(spellId))
-            {
-                spellId = Guid.NewGuid().ToString();
-            }
-        }
-
-        void ISerializationCallbackReceiver.OnAfterDeserialize()
-        {
-        }
-
         public string GetSpellId() => spellId;
 
         public string GetSpellName() => spellName;
-
-        public string GetDescription() => description;
 
         public SpellFamily GetSpellFamily() => spellFamily;
 

@@ -24,7 +24,7 @@ namespace com.ixvoto.gameplay.spells
         private readonly SyncDictionary<string, SpellState> spells = new SyncDictionary<string, SpellState>();
 
         /// <summary>
-        /// Built on each call from the synced ids; ids with no SpellCard asset are left out.
+        /// Built on each call from the synced ids.
         /// </summary>
         public ReadOnlyDictionary<SpellCard, SpellState> SpellStatuses
         {
@@ -34,10 +34,7 @@ namespace com.ixvoto.gameplay.spells
 
                 foreach (KeyValuePair<string, SpellState> spell in spells)
                 {
-                    SpellCard card = SpellCard.GetFromID(spell.Key);
-
-                    if (card != null)
-                        statuses[card] = spell.Value;
+                    statuses[SpellCard.GetFromID(spell.Key)] = spell.Value;
                 }
 
                 return new ReadOnlyDictionary<SpellCard, SpellState>(statuses);
@@ -55,31 +52,26 @@ namespace com.ixvoto.gameplay.spells
 
         /// <summary>
         /// Casts a held, castable spell on a target of the kind the spell allows: applies its
-        /// effect, marks it cast and records a CastSpellEvent for this hero. False when nothing
-        /// was done.
+        /// effect, marks it cast and records a CastSpellEvent for this hero.
         /// </summary>
         [Server]
-        public bool ServerCastSpell(SpellCard spell, GameObject target)
+        public void ServerCastSpell(SpellCard spell, GameObject target)
         {
             if (!spells.TryGetValue(spell.GetSpellId(), out SpellState state) || !state.IsAvailableToCast)
-                return false;
+                return;
 
             if (!IsValidTarget(spell, target))
-                return false;
+                return;
 
-            if (!ApplyEffect(spell, target))
-                return false;
-
+            ApplyEffect(spell, target);
             spells[spell.GetSpellId()] = new SpellState { IsAvailableToCast = false };
-
-            HeroTurnEvents heroTurnEvents = GetComponent<HeroTurnEvents>();
-            if (heroTurnEvents != null)
-                heroTurnEvents.AddEvent(new CastSpellEvent(target, spell.GetSpellId()));
-
-            return true;
+            GetComponent<HeroTurnEvents>().AddEvent(new CastSpellEvent(target, spell.GetSpellId()));
         }
 
-        private static bool IsValidTarget(SpellCard spell, GameObject target)
+        /// <summary>
+        /// The target is of the kind the spell may be cast on.
+        /// </summary>
+        internal static bool IsValidTarget(SpellCard spell, GameObject target)
         {
             switch (spell.GetSpellTargets())
             {
@@ -88,8 +80,7 @@ namespace com.ixvoto.gameplay.spells
                     return enemy != null && enemy.IsEnemyActive;
                 case SpellTargets.VisibleEnemiesWithNonZeroMind:
                     EnemyActor mindEnemy = target.GetComponent<EnemyActor>();
-                    EnemyStats enemyStats = target.GetComponent<EnemyStats>();
-                    return mindEnemy != null && mindEnemy.IsEnemyActive && enemyStats != null && enemyStats.MindPoints > 0;
+                    return mindEnemy != null && mindEnemy.IsEnemyActive && target.GetComponent<EnemyStats>().MindPoints > 0;
                 case SpellTargets.VisibleHeroes:
                     return target.GetComponent<HeroActor>() != null;
                 default:
@@ -98,39 +89,25 @@ namespace com.ixvoto.gameplay.spells
         }
 
         /// <summary>
-        /// Only the effects of the shipped spell cards are written; any other effect does nothing
-        /// and returns false.
+        /// Only the effects of the shipped spell cards are written.
         /// </summary>
-        private static bool ApplyEffect(SpellCard spell, GameObject target)
+        private static void ApplyEffect(SpellCard spell, GameObject target)
         {
             switch (spell.GetSpellEffect())
             {
                 case SpellEffects.SwiftWind:
-                    SpellEffectSwiftWind swiftWind = target.GetComponent<SpellEffectSwiftWind>();
-                    if (swiftWind == null)
-                        return false;
-                    swiftWind.SetSwiftWindActive(true);
-                    return true;
+                    target.GetComponent<SpellEffectSwiftWind>().SetSwiftWindActive(true);
+                    break;
                 case SpellEffects.Tempest:
-                    SpellEffectTempest tempest = target.GetComponent<SpellEffectTempest>();
-                    if (tempest == null)
-                        return false;
-                    tempest.SetTempestActive(true);
-                    return true;
+                    target.GetComponent<SpellEffectTempest>().SetTempestActive(true);
+                    break;
                 case SpellEffects.WaterOfHealing:
                     HeroStats heroStats = target.GetComponent<HeroStats>();
-                    if (heroStats == null)
-                        return false;
                     heroStats.ServerSetHealth(Mathf.Min(heroStats.Health + WATER_OF_HEALING_AMOUNT, heroStats.BodyPoints));
-                    return true;
+                    break;
                 case SpellEffects.FireOfWrath:
-                    EnemyStats enemyStats = target.GetComponent<EnemyStats>();
-                    if (enemyStats == null)
-                        return false;
-                    enemyStats.TakeDamage(FIRE_OF_WRATH_DAMAGE);
-                    return true;
-                default:
-                    return false;
+                    target.GetComponent<EnemyStats>().TakeDamage(FIRE_OF_WRATH_DAMAGE);
+                    break;
             }
         }
     }

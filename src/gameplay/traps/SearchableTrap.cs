@@ -1,3 +1,4 @@
+using System.Linq;
 using com.ixvoto.gameplay.characters;
 using com.ixvoto.gameplay.turnmanagement;
 using com.ixvoto.gameplay.turnmanagement.turnevents;
@@ -52,7 +53,7 @@ namespace com.ixvoto.gameplay.traps
             HeroStats heroStats = character.GetComponent<HeroStats>();
             HeroTurnEvents heroTurnEvents = character.GetComponent<HeroTurnEvents>();
 
-            if (heroStats == null || heroTurnEvents == null)
+            if (heroStats == null)
             {
                 return;
             }
@@ -93,16 +94,7 @@ namespace com.ixvoto.gameplay.traps
 
         private static int RollSkulls(int diceCount)
         {
-            int skulls = 0;
-            for (int i = 0; i < diceCount; i++)
-            {
-                if (CombatDie.Roll() == CombatDie.Faces.Skull)
-                {
-                    skulls++;
-                }
-            }
-
-            return skulls;
+            return CombatDie.Roll(diceCount).Count(face => face == CombatDie.Faces.Skull);
         }
 
         private void ClientHiddenUpdateHandler(bool oldVal, bool newVal)

@@ -9,8 +9,6 @@ namespace com.ixvoto.gameplay.treasure
     [CreateAssetMenu(menuName = "Treasure/Treasure Card")]
     public class TreasureCard : ScriptableObject
     {
-        [Tooltip("Unique id of this card.")]
-        [SerializeField] private string cardId = default;
         [Tooltip("Card name to be displayed in UI.")]
         [SerializeField] private string displayName = default;
         [Tooltip("Card text to be displayed in UI.")]

@@ -1,6 +1,5 @@
 using com.ixvoto.gameplay.characters;
 using com.ixvoto.gameplay.doors;
-using UnityEngine;
 
 namespace com.ixvoto.gameplay.ui
 {
@@ -12,17 +11,8 @@ namespace com.ixvoto.gameplay.ui
         protected override bool ValidateSelectionAllowed()
         {
             HeroController hero = GetLocalTurnHero();
-            Door door = GetComponent<Door>();
 
-            if (hero == null || hero.Busy || door.IsOpen || door.IsHidden)
-            {
-                return false;
-            }
-
-            Vector3Int heroCell = Vector3Int.RoundToInt(hero.transform.position);
-            Vector3Int doorCell = Vector3Int.RoundToInt(transform.position);
-
-            return Mathf.Abs(heroCell.x - doorCell.x) + Mathf.Abs(heroCell.z - doorCell.z) == 1;
+            return hero != null && !hero.Busy && hero.GetComponent<HeroDoorOpener>().CanOpenDoor(GetComponent<Door>());
         }
 
         protected override void ProcessClicked()

@@ -1,7 +1,6 @@
 using com.ixvoto.gameplay.characters;
 using com.ixvoto.gameplay.combat;
 using com.ixvoto.gameplay.spells;
-using UnityEngine;
 
 namespace com.ixvoto.gameplay.ui
 {
@@ -25,7 +24,7 @@ namespace com.ixvoto.gameplay.ui
                 return AttackLogic.IsValidHeroAttack(hero.gameObject, gameObject);
             }
 
-            return hero.CastSpellActive && SpellTargetsThisEnemy(hero.CastSpellCard);
+            return hero.CastSpellActive && SpellInventory.IsValidTarget(hero.CastSpellCard, gameObject);
         }
 
         protected override void ProcessClicked()
@@ -39,24 +38,6 @@ namespace com.ixvoto.gameplay.ui
             else
             {
                 hero.CastSpell(gameObject);
-            }
-        }
-
-        private bool SpellTargetsThisEnemy(SpellCard spell)
-        {
-            if (spell == null)
-            {
-                return false;
-            }
-
-            switch (spell.GetSpellTargets())
-            {
-                case SpellTargets.VisibleEnemies:
-                    return true;
-                case SpellTargets.VisibleEnemiesWithNonZeroMind:
-                    return GetComponent<EnemyStats>().MindPoints != 0;
-                default:
-                    return false;
             }
         }
     }

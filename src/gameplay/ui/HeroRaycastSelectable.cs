@@ -1,6 +1,5 @@
 using com.ixvoto.gameplay.characters;
 using com.ixvoto.gameplay.spells;
-using UnityEngine;
 
 namespace com.ixvoto.gameplay.ui
 {
@@ -13,12 +12,8 @@ namespace com.ixvoto.gameplay.ui
         {
             HeroController hero = GetLocalTurnHero();
 
-            if (hero == null || hero.Busy || !hero.CastSpellActive || hero.CastSpellCard == null)
-            {
-                return false;
-            }
-
-            return hero.CastSpellCard.GetSpellTargets() == SpellTargets.VisibleHeroes;
+            return hero != null && !hero.Busy && hero.CastSpellActive &&
+                   SpellInventory.IsValidTarget(hero.CastSpellCard, gameObject);
         }
 
         protected override void ProcessClicked()

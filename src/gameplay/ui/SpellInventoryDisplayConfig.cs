@@ -39,23 +39,20 @@ namespace com.ixvoto.gameplay.ui
     }
 
     /// <summary>
-    /// One spell: whether it is still available and whether this client may cast it now.
+    /// One spell and whether this client may cast it now.
     /// </summary>
     public class SpellInventorySpellDisplayConfig
     {
         public SpellInventorySpellDisplayConfig(SpellCard spell, bool available, bool castable)
         {
             this.spell = spell;
-            this.available = available;
             this.castable = castable;
         }
 
         public SpellCard Spell => this.spell;
-        public bool Available => this.available;
         public bool Castable => this.castable;
 
         private SpellCard spell;
-        private bool available;
         private bool castable;
     }
 }

@@ -11,10 +11,6 @@ namespace com.ixvoto.menu.multiplayerlanpage
     /// </summary>
     public class MultiplayerLanPageController : MonoBehaviour, INetworkDiscoveryAware, IGameRowClickAware
     {
-        [Tooltip("Discovery of the NetworkManager object; found at start when not set, since that object lives across scenes.")]
-        [SerializeField]
-        private HQNetworkDiscovery discovery = null;
-
         [Tooltip("Row made for each game found; needs a LanGameRowController.")]
         [SerializeField]
         private GameObject gameRowPrefab = null;
@@ -25,13 +21,14 @@ namespace com.ixvoto.menu.multiplayerlanpage
 
         private readonly Dictionary<Uri, LanGameRowController> gameRows = new Dictionary<Uri, LanGameRowController>();
 
+        /// <summary>
+        /// On the NetworkManager object, which lives across scenes.
+        /// </summary>
+        private HQNetworkDiscovery discovery;
+
         private void Start()
         {
-            if (discovery == null)
-            {
-                discovery = FindObjectOfType<HQNetworkDiscovery>();
-            }
-
+            discovery = FindObjectOfType<HQNetworkDiscovery>();
             discovery.StartDiscovery(this);
         }
 
