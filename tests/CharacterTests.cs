@@ -1,8 +1,9 @@
+using com.ixvoto.gameplay.spells;
 using com.ixvoto.menu.common;
 
 namespace tests;
 
-/// <summary>Equipment's dice and slot rules; hero and enemy damage and death.</summary>
+/// <summary>Equipment's dice and slot rules; hero and enemy damage and death; spell effects.</summary>
 public class CharacterTests
 {
     private const string Broadsword = "5bdf05ce-35de-4037-b8f1-d0d93382039c";
@@ -96,5 +97,51 @@ public class CharacterTests
         Engine.Wait(0.2f);
         Assert.True(stats == null);
         Assert.False(CollisionTest.CellContains(Cell(4, 4), "Enemy"));
+    }
+
+    [Fact]
+    public void SpellsApplyTheirEffectOnceAndOnlyOnTheirKindOfTarget()
+    {
+        Host();
+        GameObject wizard = null, elf = null, orc = null, hiddenOrc = null;
+        Build(() =>
+        {
+            wizard = Hero(HeroType.Wizard, 1, 1);
+            wizard.AddComponent<SpellInventory>();
+            wizard.AddComponent<SpellEffectSwiftWind>();
+            elf = Hero(HeroType.Elf, 2, 1);
+            orc = Enemy(5, 5);
+            orc.AddComponent<SpellEffectTempest>();
+            hiddenOrc = Enemy(7, 7, visible: false);
+        });
+        SpellInventory spells = wizard.GetComponent<SpellInventory>();
+        SpellCard Card(string name) => SpellCard.GetAllSpells().Single(card => card.GetSpellName() == name);
+        foreach (SpellCard card in SpellCard.GetAllSpells())
+            spells.ServerAddSpell(card);
+        HeroStats elfStats = elf.GetComponent<HeroStats>();
+        EnemyStats orcStats = orc.GetComponent<EnemyStats>();
+        elfStats.TakeDamage(6);
+
+        // Healing goes to heroes only, 4 at a time, never past body points, once per card.
+        spells.ServerCastSpell(Card("Water of Healing"), orc);
+        Assert.True(spells.SpellStatuses[Card("Water of Healing")].IsAvailableToCast);
+        spells.ServerCastSpell(Card("Water of Healing"), elf);
+        spells.ServerCastSpell(Card("Water of Healing"), elf);
+        Assert.Equal((6, false), (elfStats.Health, spells.SpellStatuses[Card("Water of Healing")].IsAvailableToCast));
+        spells.ServerAddSpell(Card("Water of Healing"));
+        spells.ServerCastSpell(Card("Water of Healing"), elf);
+        Assert.Equal(8, elfStats.Health);
+
+        // Fire hurts a shown monster, not a hidden one; tempest and swift wind set their flags.
+        spells.ServerCastSpell(Card("Fire of Wrath"), hiddenOrc);
+        spells.ServerCastSpell(Card("Tempest"), wizard);
+        Assert.Equal((3, false), (hiddenOrc.GetComponent<EnemyStats>().Health, orc.GetComponent<SpellEffectTempest>().TempestActive));
+        spells.ServerCastSpell(Card("Fire of Wrath"), orc);
+        spells.ServerCastSpell(Card("Tempest"), orc);
+        spells.ServerCastSpell(Card("Swift Wind"), wizard);
+        Assert.Equal(2, orcStats.Health);
+        Assert.True(orc.GetComponent<SpellEffectTempest>().TempestActive);
+        Assert.True(wizard.GetComponent<SpellEffectSwiftWind>().SwiftWindActive);
+        Assert.Equal(5, wizard.GetComponent<HeroTurnEvents>().GetEvents().Count(e => e.EventType == HeroTurnEventType.CastSpell));
     }
 }
