@@ -348,10 +348,15 @@ namespace tests
         {
             Quest(before: () =>
             {
-                Place("Dwarf", 8, 5);
-                Place("Elf", 2, 5);
+                Place("Elf", 8, 5);
+                Place("Wizard", 2, 5);
             });
+            // From the corridor the door between the two rooms stays hidden.
+            Assert.True(Engine.Click("Search Secret Doors Button"));
             Hides("[Pit Trap]", "[Secret Door]");
+            Assert.True(Engine.Click("End Turn Button"));
+            Engine.Wait(0.5f);
+
             Assert.True(Engine.Click("Search Traps Button"));
             Shows("[Pit Trap] Trap at (5, 2)", Button("Search Secret Doors Button", false));
             Assert.True(Engine.Click("End Turn Button"));
@@ -359,12 +364,12 @@ namespace tests
 
             Assert.True(Engine.Click("Search Secret Doors Button"));
             Shows("[Secret Door] Door at (6, 6)");
-            // The door to room 1 opens: the Elf there now shares it with the Orc.
+            // The door to room 1 opens: the Wizard there now shares it with the Orc.
             Object.FindObjectsOfType<Door>().First(door => door.name == "Door").ServerOpen();
             Assert.True(Engine.Click("End Turn Button"));
             Engine.Wait(0.5f);
 
-            Assert.EndsWith("<- current turn", Strip()[2]);
+            Assert.EndsWith("<- current turn", Strip()[3]);
             Shows(Button("Movement Button", true), Button("Search Traps Button", false), Button("Search Secret Doors Button", false));
             NoExceptions();
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 namespace com.ixvoto.gameplay
@@ -39,6 +40,22 @@ namespace com.ixvoto.gameplay
             }
 
             return faces;
+        }
+
+        /// <summary>
+        /// Skulls of the attack roll less the defending shields of the defend roll, never below 0.
+        /// </summary>
+        public static int RollDamage(int attackDice, int defendDice, Faces shield, out Faces[] attackRoll, out Faces[] defendRoll)
+        {
+            attackRoll = Roll(attackDice);
+            defendRoll = Roll(defendDice);
+
+            return Mathf.Max(0, attackRoll.Count(face => face == Faces.Skull) - defendRoll.Count(face => face == shield));
+        }
+
+        public static void LogAttack(string attacker, string defender, Faces[] attackRoll, Faces[] defendRoll)
+        {
+            Debug.Log($"{attacker} attacks {defender}: {string.Join(", ", attackRoll)} against {string.Join(", ", defendRoll)}");
         }
     }
 }

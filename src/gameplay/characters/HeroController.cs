@@ -169,8 +169,7 @@ namespace com.ixvoto.gameplay.characters
         [ClientRpc]
         private void RpcAttackRolled(GameObject enemy, CombatDie.Faces[] attackRoll, CombatDie.Faces[] defendRoll)
         {
-            Debug.Log($"{GetComponent<HeroActor>().HeroName} attacks {enemy.GetComponent<EnemyActor>().EnemyName}: " +
-                      $"{string.Join(", ", attackRoll)} against {string.Join(", ", defendRoll)}");
+            CombatDie.LogAttack(GetComponent<HeroActor>().HeroName, enemy.GetComponent<EnemyActor>().EnemyName, attackRoll, defendRoll);
         }
         #endregion
 
@@ -212,13 +211,10 @@ namespace com.ixvoto.gameplay.characters
         {
             EnemyStats enemyStats = enemy.GetComponent<EnemyStats>();
 
-            CombatDie.Faces[] attackRoll = CombatDie.Roll(GetComponent<HeroStats>().AttackDice);
-            CombatDie.Faces[] defendRoll = CombatDie.Roll(enemyStats.DefendDice);
+            int damage = CombatDie.RollDamage(GetComponent<HeroStats>().AttackDice, enemyStats.DefendDice,
+                CombatDie.Faces.BlackShield, out CombatDie.Faces[] attackRoll, out CombatDie.Faces[] defendRoll);
             RpcAttackRolled(enemy, attackRoll, defendRoll);
-
-            int damage = attackRoll.Count(face => face == CombatDie.Faces.Skull) -
-                         defendRoll.Count(face => face == CombatDie.Faces.BlackShield);
-            enemyStats.TakeDamage(Mathf.Max(0, damage));
+            enemyStats.TakeDamage(damage);
 
             GetComponent<HeroTurnEvents>().AddEvent(new AttackEnemyEvent(enemy));
         }
@@ -276,8 +272,8 @@ namespace com.ixvoto.gameplay.characters
         }
 
         /// <summary>
-        /// Doors stand in wall lines, so a hidden door is found when its cell or a neighbouring
-        /// cell belongs to the hero's room (or is corridor, for a hero in a corridor).
+        /// Doors stand in wall lines, in no room, so a hidden door is found when a neighbouring
+        /// cell that is not a wall belongs to the hero's room (or is corridor, for a hero in one).
         /// </summary>
         [Command]
         private void CmdSearchForSecretDoors()
@@ -289,7 +285,7 @@ namespace com.ixvoto.gameplay.characters
                 int roomId = RoomManager.LocationToRoom(Vector3Int.RoundToInt(transform.position));
                 foreach (Door door in FindObjectsOfType<Door>())
                 {
-                    if (door.IsHidden && IsInOrNextToRoom(Vector3Int.RoundToInt(door.transform.position), roomId))
+                    if (door.IsHidden && IsNextToRoom(Vector3Int.RoundToInt(door.transform.position), roomId))
                     {
                         door.ServerReveal();
                     }
@@ -299,13 +295,11 @@ namespace com.ixvoto.gameplay.characters
             RpcActionCompleted();
         }
 
-        private static bool IsInOrNextToRoom(Vector3Int cell, int roomId)
+        private static bool IsNextToRoom(Vector3Int cell, int roomId)
         {
-            if (RoomManager.LocationToRoom(cell) == roomId) return true;
-
             foreach (Vector3Int offset in CollisionTest.NEIGHBOUR_OFFSETS)
             {
-                if (RoomManager.LocationToRoom(cell + offset) == roomId) return true;
+                if (RoomManager.LocationToRoom(cell + offset) == roomId && !CollisionTest.CellContains(cell + offset, "Wall")) return true;
             }
 
             return false;

@@ -75,7 +75,7 @@ namespace com.ixvoto.gameplay.combat
             return weapon != null ? weapon.GetAttackType() : AttackTypes.Adjacent;
         }
 
-        private static bool IsAdjacent(Vector3Int from, Vector3Int to)
+        public static bool IsAdjacent(Vector3Int from, Vector3Int to)
         {
             return Mathf.Abs(to.x - from.x) + Mathf.Abs(to.z - from.z) == 1;
         }

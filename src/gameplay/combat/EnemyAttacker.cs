@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Linq;
 using com.ixvoto.gameplay.characters;
 using Mirror;
 using UnityEngine;
@@ -17,13 +16,10 @@ namespace com.ixvoto.gameplay.combat
         {
             HeroStats heroStats = hero.GetComponent<HeroStats>();
 
-            CombatDie.Faces[] attackRoll = CombatDie.Roll(GetComponent<EnemyStats>().AttackDice);
-            CombatDie.Faces[] defendRoll = CombatDie.Roll(heroStats.DefendDice);
+            int damage = CombatDie.RollDamage(GetComponent<EnemyStats>().AttackDice, heroStats.DefendDice,
+                CombatDie.Faces.WhiteShield, out CombatDie.Faces[] attackRoll, out CombatDie.Faces[] defendRoll);
             RpcAttackRolled(hero, attackRoll, defendRoll);
-
-            int damage = attackRoll.Count(face => face == CombatDie.Faces.Skull) -
-                         defendRoll.Count(face => face == CombatDie.Faces.WhiteShield);
-            heroStats.TakeDamage(Mathf.Max(0, damage));
+            heroStats.TakeDamage(damage);
 
             yield break;
         }
@@ -31,8 +27,7 @@ namespace com.ixvoto.gameplay.combat
         [ClientRpc]
         private void RpcAttackRolled(GameObject hero, CombatDie.Faces[] attackRoll, CombatDie.Faces[] defendRoll)
         {
-            Debug.Log($"{GetComponent<EnemyActor>().EnemyName} attacks {hero.GetComponent<HeroActor>().HeroName}: " +
-                      $"{string.Join(", ", attackRoll)} against {string.Join(", ", defendRoll)}");
+            CombatDie.LogAttack(GetComponent<EnemyActor>().EnemyName, hero.GetComponent<HeroActor>().HeroName, attackRoll, defendRoll);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using com.ixvoto.gameplay.combat;
 using com.ixvoto.gameplay.turnmanagement.turnvalidators;
 using Mirror;
 using UnityEngine;
@@ -27,8 +28,7 @@ namespace com.ixvoto.gameplay.doors
             Vector3Int heroCell = Vector3Int.RoundToInt(transform.position);
             Vector3Int doorCell = Vector3Int.RoundToInt(door.transform.position);
 
-            return !door.IsOpen && !door.IsHidden &&
-                   Mathf.Abs(heroCell.x - doorCell.x) + Mathf.Abs(heroCell.z - doorCell.z) == 1;
+            return !door.IsOpen && !door.IsHidden && AttackLogic.IsAdjacent(heroCell, doorCell);
         }
 
         [Command]
