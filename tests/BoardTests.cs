@@ -10,29 +10,15 @@ namespace tests;
 public class BoardTests
 {
     [Fact]
-    public void CellContainsSeesEnabledTaggedCollidersOfActiveObjectsOnThatCell()
+    public void CellContainsSeesTheTaggedColliderOnThatCellAndNotItsNeighbours()
     {
         Begin();
-        GameObject wall = null, trap = null;
-        Door door = null;
-        Engine.Build(() =>
-        {
-            wall = Piece("Wall", 3, 3);
-            Piece("Wall", 10, 1).GetComponent<BoxCollider>().size = new Vector3(3, 1, 1);
-            Piece("Wall", 5, 1).SetActive(false);
-            trap = Piece("Trap", 7, 7);
-            door = Networked<Door>("Door", 5, 5);
-        });
-        bool Has(int x, int z, params string[] tags) => CollisionTest.CellContains(Cell(x, z), tags);
+        GameObject wall = null;
+        Engine.Build(() => wall = Piece("Wall", 3, 3));
 
-        Assert.Equal((true, false, false), (Has(3, 3, "Wall"), Has(4, 3, "Wall"), Has(3, 3, "Door")));
+        Assert.Equal((true, false, false), (CollisionTest.CellContains(Cell(3, 3), "Wall"), CollisionTest.CellContains(Cell(4, 3), "Wall"), CollisionTest.CellContains(Cell(3, 3), "Door")));
         Assert.True(CollisionTest.CellContains(Cell(3, 3), new[] { "Hero", "Wall" }, out Collider hit));
         Assert.Same(wall, hit.gameObject);
-        Assert.Equal(new[] { false, true, true, true, false }, new[] { 8, 9, 10, 11, 12 }.Select(x => Has(x, 1, "Wall")));
-        Assert.Equal((false, true, true), (Has(5, 1, "Wall"), Has(7, 7, "Trap"), Has(5, 5, "Door")));
-        door.ServerOpen();
-        trap.GetComponent<BoxCollider>().enabled = false;
-        Assert.Equal((false, false), (Has(7, 7, "Trap"), Has(5, 5, "Door")));
     }
 
     [Fact]

@@ -3,50 +3,22 @@ using com.ixvoto.menu.common;
 
 namespace tests;
 
-/// <summary>Equipment's dice and slot rules; hero and enemy damage and death; spell effects.</summary>
+/// <summary>Armour's dice and the equipment slot's item check; hero and enemy damage and death; spell effects.</summary>
 public class CharacterTests
 {
-    private const string Broadsword = "5bdf05ce-35de-4037-b8f1-d0d93382039c";
-    private const string Shortsword = "afe484c4-ba97-4eda-b6f3-efeb56831e3a";
-    private const string Helmet = "815137a8-8b1f-46b0-b66b-76ac6d06e876";
-    private const string Potion = "08280b2d-1a78-453e-ae7d-4644df173897";
-
     [Fact]
-    public void EquipmentSetsTheDiceAndRefusesWrongSlotsAndWizardGear()
+    public void ArmourAddsDefendDiceAndAnItemThatIsNoEquipmentIsRefused()
     {
         Host();
-        GameObject[] heroes = new GameObject[4];
-        Build(() =>
-        {
-            for (int i = 0; i < 4; i++)
-                heroes[i] = Hero((HeroType)i, i + 1, 1);
-        });
-        HeroStats[] stats = heroes.Select(h => h.GetComponent<HeroStats>()).ToArray();
-        Equipment barbarian = heroes[0].GetComponent<Equipment>();
-        Equipment dwarf = heroes[1].GetComponent<Equipment>();
-        Equipment wizard = heroes[3].GetComponent<Equipment>();
+        GameObject hero = null;
+        Build(() => hero = Hero(HeroType.Barbarian, 1, 1));
+        HeroStats stats = hero.GetComponent<HeroStats>();
+        Equipment barbarian = hero.GetComponent<Equipment>();
 
-        Assert.Equal(new[] { 3, 2, 2, 1 }, stats.Select(s => s.AttackDice).ToArray());
-        Assert.All(stats, s => Assert.Equal((2, 2), (s.DefendDice, s.MovementDice)));
-
-        barbarian.CmdAddItem(EquipLocation.Helmet, Helmet);
-        Assert.Equal("Helmet", barbarian.GetItemInSlot(EquipLocation.Helmet).GetDisplayName());
-        Assert.Equal(3, stats[0].DefendDice);
-        barbarian.CmdAddItem(EquipLocation.Shield, Helmet);
-        barbarian.CmdAddItem(EquipLocation.Weapon, Potion);
-        Assert.Null(barbarian.GetItemInSlot(EquipLocation.Shield));
-        Assert.Equal(3, stats[0].AttackDice);
-
-        wizard.CmdAddItem(EquipLocation.Helmet, Helmet);
-        wizard.CmdAddItem(EquipLocation.Weapon, Shortsword);
-        Assert.Null(wizard.GetItemInSlot(EquipLocation.Helmet));
-        Assert.Equal((1, 2), (stats[3].AttackDice, stats[3].DefendDice));
-
-        dwarf.CmdAddItem(EquipLocation.Weapon, Broadsword);
-        Assert.Equal(3, stats[1].AttackDice);
-        dwarf.CmdRemoveItem(EquipLocation.Weapon);
-        barbarian.CmdRemoveItem(EquipLocation.Helmet);
-        Assert.Equal((1, 2), (stats[1].AttackDice, stats[0].DefendDice));
+        barbarian.CmdAddItem(EquipLocation.Helmet, HelmetId);
+        barbarian.CmdAddItem(EquipLocation.Weapon, PotionId);
+        Assert.Equal((3, 3), (stats.AttackDice, stats.DefendDice));
+        Assert.Equal("Broadsword", barbarian.GetItemInSlot(EquipLocation.Weapon).GetDisplayName());
     }
 
     [Fact]

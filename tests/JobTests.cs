@@ -117,8 +117,9 @@ namespace tests
             config.TogglePlayerControllingHero(HeroType.Dwarf);
             config.TogglePlayerControllingHero(HeroType.Wizard);
             Assert.All(heroes, hero => Assert.Same(players[0], config.GetPlayerControllingHero(hero)));
+            Assert.Null(config.GetPlayerControllingHero(HeroType.Other));
 
-            Assert.Equal("Wizard", config.GetCharacterDisplayName(HeroType.Wizard));
+            Assert.Equal(("Wizard", ""), (config.GetCharacterDisplayName(HeroType.Wizard), config.GetCharacterDisplayName(HeroType.Other)));
             config.SetCharacterName(HeroType.Wizard, "Zoltar");
             config.AlterTurnOrder(HeroType.Wizard, TurnOrderMoveDirection.Up);
             config.AlterTurnOrder(HeroType.Wizard, TurnOrderMoveDirection.Up);
@@ -157,15 +158,6 @@ namespace tests
 
             QuestNavigator.NavigateToFirstQuest();
             Engine.Wait(4);
-            Object.FindObjectOfType<MissionFailedUI>().ServerDisplayUI();
-            Engine.Frame();
-            Shows(Text("Failed Title", "Quest failed!"));
-            Assert.True(Engine.Click("Restart Mission Button"));
-            Assert.Equal(Scenes.GronksLair, SceneManager.GetActiveScene().name);
-            Engine.Wait(4);
-            Hides("Failed Title");
-            Shows(Button("Movement Button", true));
-
             Object.FindObjectOfType<MissionFailedUI>().ServerDisplayUI();
             Engine.Frame();
             Assert.True(Engine.Click("Quit Mission Button"));
@@ -447,8 +439,6 @@ namespace tests
             string save = File.ReadAllText(Directory.GetFiles(dataPath).Single());
             Assert.Contains("\"LastQuestCompletedIndex\": 0", save);
             Assert.Contains("\"Wizard\": \"Wizard\"", save);
-            Assert.True(Engine.Click("Next Quest Button"));
-            Assert.Equal(Scenes.DemoCompleted, SceneManager.GetActiveScene().name);
 
             QuestNavigator.NavigateToFirstQuest();
             Engine.Wait(4);
@@ -461,8 +451,11 @@ namespace tests
             Hides("Success Title");
             Assert.Single(Directory.GetFiles(dataPath));
             Assert.True(Engine.Click("Restart Mission Button"));
+            Assert.Equal(Scenes.GronksLair, SceneManager.GetActiveScene().name);
             Engine.Wait(4);
             Assert.Equal(4, Strip().Length);
+            Hides("Failed Title");
+            Shows(Button("Movement Button", true));
             NoExceptions();
         }
 
@@ -563,9 +556,6 @@ namespace tests
 
         // ---- the hand and the eyes ----
 
-        private const string HelmetId = "815137a8-8b1f-46b0-b66b-76ac6d06e876";
-        private const string PotionId = "08280b2d-1a78-453e-ae7d-4644df173897";
-
         /// <summary>A fresh run: the last run's objects go first, then Reset and the example's Setup.</summary>
         private void Begin(int seed = 1)
         {
@@ -627,10 +617,6 @@ namespace tests
             Object.FindObjectsOfType<PlayerTurnObjectUI>().Select(node => string.Join(" | ", node.GetComponentsInChildren<TMP_Text>().Select(text => text.text))).ToArray();
 
         private static GameObject Hero(string name) => Object.FindObjectsOfType<HeroActor>().Single(hero => hero.name == name).gameObject;
-
-        private static Vector3Int Cell(int x, int z) => new Vector3Int(x, 0, z);
-
-        private static Vector3Int Cell(GameObject piece) => Cell(Mathf.RoundToInt(piece.transform.position.x), Mathf.RoundToInt(piece.transform.position.z));
 
         /// <summary>Stands a hero on a cell, as a board set-up.</summary>
         private static void Place(string hero, int x, int z) => Hero(hero).transform.position = new Vector3(x, 0, z);

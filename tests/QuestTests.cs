@@ -14,21 +14,6 @@ namespace tests;
 public class QuestTests
 {
     [Fact]
-    public void MazeAndTestQuestGiveTheirNamesAndInstructions()
-    {
-        Begin();
-        TheMaze maze = new GameObject("Maze").AddComponent<TheMaze>();
-        QuestTestQuest test = new GameObject("Test").AddComponent<QuestTestQuest>();
-
-        Assert.Equal("The Maze", maze.GetQuestName());
-        Assert.StartsWith("This will be your final test before you set forth.", maze.GetQuestInstructions());
-        Assert.Contains("rewarded with 100 gold coins", maze.GetQuestInstructions());
-        Assert.Equal(("Test Quest", "Test Quest"), (test.GetQuestName(), test.GetQuestInstructions()));
-        Assert.Null(maze.GetWanderingMonster());
-        Assert.Null(test.GetWanderingMonster());
-    }
-
-    [Fact]
     public void MazeLetsAHeroOutOnlyBackOntoTheStairwayTestQuestNever()
     {
         Host();

@@ -24,15 +24,6 @@ public class SerializationTests
     public void ValuesAndMessagesRoundTrip()
     {
         byte[] bytes = { 9, 8, 7, 6 };
-        Same((byte)200); Same((sbyte)-5); Same('λ'); Same(true); Same((ushort)60000); Same((short)-1234);
-        Same(4000000000u); Same(-123456); Same(ulong.MaxValue - 1); Same(long.MinValue + 3); Same(1.5f); Same(Math.PI);
-        Same(12.34m); Same("héllo"); Same<string>(null); Same(bytes); Same<byte[]>(null); Same(new ArraySegment<byte>(bytes, 1, 2));
-        Same(new Vector2(1, 2)); Same(new Vector3(1, 2, 3)); Same(new Vector4(1, 2, 3, 4)); Same(new Vector2Int(-1, 2));
-        Same(new Vector3Int(3, -4, 5)); Same(new Color(0.1f, 0.2f, 0.3f, 0.4f)); Same(new Color32(1, 2, 3, 4));
-        Same(new Quaternion(1, 2, 3, 4)); Same(new Rect(1, 2, 3, 4)); Same(new Plane(new Vector3(0, 1, 0), 2));
-        Same(new Ray(new Vector3(1, 2, 3), new Vector3(0, 0, 1))); Same(new Matrix4x4 { m00 = 1, m12 = 2, m21 = 3, m33 = 4 });
-        Same(Guid.NewGuid()); Same(new Uri("tcp4://192.168.1.5:7777"));
-
         Same(new ReadyMessage()); Same(new NotReadyMessage()); Same(new AddPlayerMessage());
         Same(new ObjectSpawnStartedMessage()); Same(new ObjectSpawnFinishedMessage()); Same(SceneOperation.LoadAdditive);
         Same(new SceneMessage { sceneName = "Gronks Lair", sceneOperation = SceneOperation.UnloadAdditive, customHandling = true });

@@ -7,41 +7,9 @@ using static com.ixvoto.menu.multiplayerlanchoosecharacterpage.MultiplayerLanHer
 
 namespace tests;
 
-/// <summary>Jobs 3, 19 and 20: hero set-up, text-field helpers, UnityUtilExtensions.</summary>
+/// <summary>Jobs 19 and 20: text-field helpers, UnityUtilExtensions.</summary>
 public class SetupTests
 {
-    private static readonly HeroType[] Heroes = { HeroType.Barbarian, HeroType.Dwarf, HeroType.Elf, HeroType.Wizard };
-
-    [Fact]
-    public void HeroSetupFillsControlInTurnTogglesItNamesHeroesAndMovesTurns()
-    {
-        TestWorld.Host();
-        // Two more players join the host.
-        NetworkManager.singleton.OnServerAddPlayer(new NetworkConnectionToClient(1));
-        NetworkManager.singleton.OnServerAddPlayer(new NetworkConnectionToClient(2));
-        var players = HQNetworkPlayers.Instance.Players;
-        HeroGameConfiguration config = HeroGameConfiguration.Instance;
-
-        Assert.Equal(new[] { players[0], players[1], players[2], players[0] }, Heroes.Select(config.GetPlayerControllingHero).ToArray());
-        Assert.Null(config.GetPlayerControllingHero(HeroType.Other));
-        config.TogglePlayerControllingHero(HeroType.Dwarf);
-        config.TogglePlayerControllingHero(HeroType.Elf);
-        Assert.Same(players[2], config.GetPlayerControllingHero(HeroType.Dwarf));
-        Assert.Same(players[0], config.GetPlayerControllingHero(HeroType.Elf));
-
-        Assert.Equal(new[] { "Barbarian", "Dwarf", "Elf", "Wizard", "" }, Heroes.Append(HeroType.Other).Select(config.GetCharacterDisplayName).ToArray());
-        config.SetCharacterName(HeroType.Wizard, "Zoltar");
-        Assert.Equal("Zoltar", config.GetCharacterDisplayName(HeroType.Wizard));
-
-        Assert.Equal(Heroes, config.TurnOrder.ToArray());
-        config.AlterTurnOrder(HeroType.Elf, TurnOrderMoveDirection.Up);
-        config.AlterTurnOrder(HeroType.Barbarian, TurnOrderMoveDirection.Up);
-        config.AlterTurnOrder(HeroType.Wizard, TurnOrderMoveDirection.Down);
-        Assert.Equal(new[] { HeroType.Barbarian, HeroType.Elf, HeroType.Dwarf, HeroType.Wizard }, config.TurnOrder.ToArray());
-        config.AlterTurnOrder(HeroType.Barbarian, TurnOrderMoveDirection.Down);
-        Assert.Equal(new[] { HeroType.Elf, HeroType.Barbarian, HeroType.Dwarf, HeroType.Wizard }, config.TurnOrder.ToArray());
-    }
-
     [Fact]
     public void DropdownSampleShowsBothValuesOrAsksForASelection()
     {

@@ -45,7 +45,12 @@ static class TestWorld
         Engine.Frame();
     }
 
+    public const string HelmetId = "815137a8-8b1f-46b0-b66b-76ac6d06e876";
+    public const string PotionId = "08280b2d-1a78-453e-ae7d-4644df173897";
+
     public static Vector3Int Cell(int x, int z) => new Vector3Int(x, 0, z);
+
+    public static Vector3Int Cell(GameObject piece) => Vector3Int.RoundToInt(piece.transform.position);
 
     /// <summary>A board piece on one cell: tag, box collider, mesh.</summary>
     public static GameObject Piece(string tag, int x, int z)
