@@ -35,8 +35,6 @@ namespace Mirror
 
         public uint netId => netIdentity != null ? netIdentity.netId : 0;
 
-        public bool isServer => netIdentity != null && netIdentity.isServer;
-
         public bool isClient => netIdentity != null && netIdentity.isClient;
 
         public bool isLocalPlayer => netIdentity != null && netIdentity.isLocalPlayer;

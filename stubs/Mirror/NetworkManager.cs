@@ -55,15 +55,6 @@ namespace Mirror
 
         public virtual void ConfigureServerFrameRate() { }
 
-        public void StartServer()
-        {
-            mode = NetworkManagerMode.ServerOnly;
-            NetworkServer.Listen();
-            ConfigureServerFrameRate();
-            OnStartServer();
-            NetworkServer.SpawnObjects();
-        }
-
         /// <summary>Server and a local client (connection 0) that becomes ready and gets its player.</summary>
         public void StartHost()
         {
@@ -79,11 +70,6 @@ namespace Mirror
             OnServerConnect(conn);
             OnStartClient();
             OnClientConnect(conn);
-        }
-
-        public void StartClient()
-        {
-            ConnectClient(networkAddress);
         }
 
         public void StartClient(Uri uri)

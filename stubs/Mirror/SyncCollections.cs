@@ -107,7 +107,6 @@ namespace Mirror
 
         public TValue this[TKey key]
         {
-            get => objects[key];
             set
             {
                 Operation op = objects.ContainsKey(key) ? Operation.OP_SET : Operation.OP_ADD;

@@ -22,7 +22,7 @@ namespace UnityEngine
     /// <summary>
     /// Assets are JSON files under "Resources/" beside the game's assembly, one an asset:
     /// {"type": "Full.Type.Name", "name": "...", "fields": {"field": value, ...}}. Enums by name;
-    /// a Sprite, AudioClip or Texture2D field gets a blank placeholder of the given name.
+    /// a Sprite or AudioClip field gets a blank placeholder of the given name.
     /// Each file is made once; later loads give the same instances.
     /// </summary>
     public static class Resources

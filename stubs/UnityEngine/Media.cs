@@ -23,7 +23,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        private Texture2D() { }
         public Texture2D(int width, int height) { }
     }
 

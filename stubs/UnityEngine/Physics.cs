@@ -107,8 +107,5 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 pos) =>
             new Ray(new Vector3(pos.x / Engine.PixelsPerUnit, 50, pos.y / Engine.PixelsPerUnit), Vector3.down);
-
-        public Vector3 WorldToScreenPoint(Vector3 position) =>
-            new Vector3(position.x * Engine.PixelsPerUnit, position.z * Engine.PixelsPerUnit, 50 - position.y);
     }
 }

@@ -5,21 +5,19 @@ using System.IO;
 
 namespace UnityEngine
 {
-    /// <summary>Virtual time: each Engine.Frame adds Engine.FrameDelta (scaled by timeScale).</summary>
+    /// <summary>Virtual time: each Engine.Frame adds Engine.FrameDelta.</summary>
     public static class Time
     {
         internal static double timeAsDouble, realtimeAsDouble;
-        public static float time => (float)timeAsDouble;
         public static float deltaTime { get; private set; } = Engine.FrameDelta;
         public static float realtimeSinceStartup => (float)realtimeAsDouble;
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
 
         internal static void Advance()
         {
             frameCount++;
-            deltaTime = Engine.FrameDelta * timeScale;
-            timeAsDouble += (double)Engine.FrameDelta * timeScale;
+            deltaTime = Engine.FrameDelta;
+            timeAsDouble += Engine.FrameDelta;
             realtimeAsDouble += Engine.FrameDelta;
         }
 
@@ -27,7 +25,6 @@ namespace UnityEngine
         {
             timeAsDouble = realtimeAsDouble = 0;
             frameCount = 0;
-            timeScale = 1f;
             deltaTime = Engine.FrameDelta;
         }
     }
