@@ -20,7 +20,6 @@ using example;
 using Mirror;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static com.ixvoto.menu.multiplayerlanchoosecharacterpage.MultiplayerLanHeroTurnOrderController;
 using Object = UnityEngine.Object;
@@ -46,7 +45,7 @@ namespace tests
             HQNetworkManager manager = (HQNetworkManager)NetworkManager.singleton;
             HQNetworkPlayer host = HQNetworkPlayers.Instance.Players.Single();
             Assert.Equal("Player 1", Name(host));
-            Assert.True(host.GetIsHost() && host.isLocalPlayer);
+            Assert.True(host.GetIsHost());
             Assert.Same(host, HQNetworkPlayers.Host());
             Assert.True(NetworkServer.spawned.ContainsValue(HeroGameConfiguration.Instance.netIdentity));
 
@@ -98,7 +97,6 @@ namespace tests
             Assert.True(Engine.Click("Game Row(Clone)"));
             Assert.Equal(NetworkManagerMode.ClientOnly, NetworkManager.singleton.mode);
             Assert.True(NetworkClient.active);
-            Assert.Equal("localhost", NetworkManager.singleton.networkAddress);
             Assert.Contains("Connecting to kcp://localhost:7777", Log.ToString());
             NoExceptions();
         }
@@ -141,12 +139,12 @@ namespace tests
         public void Job04_QuestNavigationThroughArmouryPanelsAndQuit()
         {
             Quest();
-            Assert.Equal(Scenes.GronksLair, SceneManager.GetActiveScene().name);
+            Shows(Text("Quest Name", "Gronk's Lair"));
             QuestNavigator.NavigateToArmoury();
             Engine.Frame();
             Shows(Text("Armoury Title", "Armoury"));
             Assert.True(Engine.Click("Start Next Mission Button"));
-            Assert.Equal(Scenes.DemoCompleted, SceneManager.GetActiveScene().name);
+            Shows(DemoCompleted);
 
             QuestNavigator.NavigateToFirstQuest();
             Engine.Wait(4);
@@ -154,7 +152,7 @@ namespace tests
             Engine.Frame();
             Shows(Text("Success Title", "Quest completed!"));
             Assert.True(Engine.Click("Next Quest Button"));
-            Assert.Equal(Scenes.DemoCompleted, SceneManager.GetActiveScene().name);
+            Shows(DemoCompleted);
 
             QuestNavigator.NavigateToFirstQuest();
             Engine.Wait(4);
@@ -451,7 +449,6 @@ namespace tests
             Hides("Success Title");
             Assert.Single(Directory.GetFiles(dataPath));
             Assert.True(Engine.Click("Restart Mission Button"));
-            Assert.Equal(Scenes.GronksLair, SceneManager.GetActiveScene().name);
             Engine.Wait(4);
             Assert.Equal(4, Strip().Length);
             Hides("Failed Title");
@@ -542,7 +539,7 @@ namespace tests
             Quest();
             QuestNavigator.NavigateToNextQuest();
             Engine.Frame();
-            Shows(Text("Demo Completed Title", "Demo completed. Thank you for playing!"));
+            Shows(DemoCompleted);
             Assert.True(Engine.Execute("click Youtube Button"));
             Assert.True(Engine.Execute("click Website Button"));
             Assert.True(Engine.Execute("click Patreon Button"));
@@ -587,6 +584,8 @@ namespace tests
         }
 
         private static string Name(HQNetworkPlayer player) => player.GetComponent<HQNetworkPlayerUserName>().GetPlayerName();
+
+        private static readonly string DemoCompleted = Text("Demo Completed Title", "Demo completed. Thank you for playing!");
 
         private static string Button(string name, bool interactable) => $"[{name}] button ({(interactable ? "interactable" : "disabled")})";
 

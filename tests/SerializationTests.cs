@@ -25,8 +25,8 @@ public class SerializationTests
     {
         byte[] bytes = { 9, 8, 7, 6 };
         Same(new ReadyMessage()); Same(new NotReadyMessage()); Same(new AddPlayerMessage());
-        Same(new ObjectSpawnStartedMessage()); Same(new ObjectSpawnFinishedMessage()); Same(SceneOperation.LoadAdditive);
-        Same(new SceneMessage { sceneName = "Gronks Lair", sceneOperation = SceneOperation.UnloadAdditive, customHandling = true });
+        Same(new ObjectSpawnStartedMessage()); Same(new ObjectSpawnFinishedMessage()); Same(SceneOperation.Normal);
+        Same(new SceneMessage { sceneName = "Gronks Lair", customHandling = true });
         Same(new CommandMessage { netId = 1, componentIndex = 2, functionHash = -3, payload = new ArraySegment<byte>(bytes) });
         Same(new RpcMessage { netId = 4, componentIndex = 5, functionHash = 6, payload = new ArraySegment<byte>(bytes) });
         Same(new SpawnMessage

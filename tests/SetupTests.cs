@@ -35,7 +35,7 @@ public class SetupTests
     [Fact]
     public void DigitValidatorAppendsDigitsAndRefusesTheRest()
     {
-        TMP_DigitValidator validator = ScriptableObject.CreateInstance<TMP_DigitValidator>();
+        TMP_DigitValidator validator = new TMP_DigitValidator();
         string text = "4";
         int pos = 1;
 
@@ -75,7 +75,7 @@ public class SetupTests
     private static GameObject Child(GameObject parent, string name, string tag)
     {
         GameObject child = new GameObject(name) { tag = tag };
-        child.transform.SetParent(parent.transform);
+        child.transform.SetParent(parent.transform, true);
         return child;
     }
 }

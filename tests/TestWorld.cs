@@ -93,7 +93,7 @@ static class TestWorld
         enemy.transform.position = new Vector3(x, 0, z);
         enemy.AddComponent<NetworkIdentity>();
         GameObject model = Piece("Enemy", x, z);
-        model.transform.SetParent(enemy.transform);
+        model.transform.SetParent(enemy.transform, true);
         model.SetActive(visible);
         enemy.AddComponent<EnemyActor>();
         EnemyStats stats = enemy.AddComponent<EnemyStats>();

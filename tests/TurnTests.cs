@@ -118,7 +118,7 @@ public class TurnTests
             for (int i = 0; i < 4; i++)
                 heroes[i] = Hero((HeroType)i, i + 1, 1);
             failedPanel = new GameObject("Failed Panel");
-            failedPanel.transform.SetParent(Networked<MissionFailedUI>().transform);
+            failedPanel.transform.SetParent(Networked<MissionFailedUI>().transform, true);
             failedPanel.SetActive(false);
         });
         (GameObject barbarian, GameObject dwarf, GameObject elf, GameObject wizard) = (heroes[0], heroes[1], heroes[2], heroes[3]);

@@ -7,7 +7,7 @@ namespace Mirror
     /// <summary>Marks a type that travels as a message.</summary>
     public interface NetworkMessage { }
 
-    public enum SceneOperation : byte { Normal, LoadAdditive, UnloadAdditive }
+    public enum SceneOperation : byte { Normal }
 
     public struct ReadyMessage : NetworkMessage { }
     public struct NotReadyMessage : NetworkMessage { }

@@ -37,8 +37,6 @@ namespace Mirror
 
         public bool isClient => netIdentity != null && netIdentity.isClient;
 
-        public bool isLocalPlayer => netIdentity != null && netIdentity.isLocalPlayer;
-
         public bool hasAuthority => netIdentity != null && netIdentity.hasAuthority;
 
         public NetworkConnectionToClient connectionToClient => netIdentity != null ? netIdentity.connectionToClient : null;

@@ -14,7 +14,6 @@ namespace Mirror
 
         public GameObject playerPrefab;
 
-        public string networkAddress = "localhost";
 
         public NetworkManagerMode mode { get; private set; }
 
@@ -74,7 +73,6 @@ namespace Mirror
 
         public void StartClient(Uri uri)
         {
-            networkAddress = uri.Host;
             ConnectClient(uri.ToString());
         }
 

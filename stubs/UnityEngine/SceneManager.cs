@@ -2,16 +2,8 @@
 // (Engine.RegisterScene) and loaded by name.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        internal Scene(string name) { this.name = name; }
-        public string name { get; }
-    }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene(Engine.activeScene);
-
         /// <summary>At once: destroys all but the kept objects and builds the registered scene.</summary>
         public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
     }
