@@ -82,11 +82,8 @@ namespace example
             Room(1, 1, 4, 5, 8);
             Room(2, 7, 4, 10, 8);
 
-            GameObject trap = Networked("Pit Trap");
-            trap.tag = "Trap";
-            trap.transform.position = new Vector3(5, 0, 2);
-            trap.AddComponent<BoxCollider>();
-            trap.AddComponent<MeshRenderer>();
+            GameObject trap = Make.Piece("Pit Trap", "Trap", 5, 2);
+            trap.AddComponent<NetworkIdentity>();
             Engine.SetField(trap.AddComponent<SearchableTrap>(), "trapType", SearchableTrap.TrapType.Pit);
 
             GameObject orc = Monster(Make.Obj("Orc"), "Orc", 6, 3, 2, 2, 1);
@@ -121,11 +118,8 @@ namespace example
 
         static void Door(string name, int x, int z, bool hidden, params VisibilityActivator[] reveals)
         {
-            GameObject door = Networked(name);
-            door.tag = "Door";
-            door.transform.position = new Vector3(x, 0, z);
-            door.AddComponent<BoxCollider>();
-            door.AddComponent<MeshRenderer>();
+            GameObject door = Make.Piece(name, "Door", x, z);
+            door.AddComponent<NetworkIdentity>();
             Door doorScript = door.AddComponent<Door>();
             Engine.SetField(doorScript, "hidden", hidden);
             Engine.SetField(doorScript, "visibilityActivators", reveals);
@@ -134,11 +128,8 @@ namespace example
 
         static void Hero(HeroType heroType, int x, int z, MovementSelector tile)
         {
-            GameObject hero = Networked(HeroTypeUtils.GetDisplayString(heroType));
-            hero.tag = "Hero";
-            hero.transform.position = new Vector3(x, 0, z);
-            hero.AddComponent<BoxCollider>();
-            MeshRenderer mesh = hero.AddComponent<MeshRenderer>();
+            GameObject hero = Make.Piece(HeroTypeUtils.GetDisplayString(heroType), "Hero", x, z);
+            hero.AddComponent<NetworkIdentity>();
 
             Engine.SetField(hero.AddComponent<HeroActor>(), "heroType", heroType);
             hero.AddComponent<HeroStats>();
@@ -158,7 +149,7 @@ namespace example
             hero.AddComponent<SpellInventory>();
             hero.AddComponent<SpellEffectSwiftWind>();
             hero.AddComponent<TreasureUiProxy>();
-            Selectable<HeroRaycastSelectable>(hero, mesh);
+            Selectable<HeroRaycastSelectable>(hero, hero.GetComponent<MeshRenderer>());
         }
 
         /// <summary>

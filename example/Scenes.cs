@@ -32,7 +32,7 @@ namespace example
         /// HQNetworkManager with its player and host singleton prefabs, the transport and the LAN
         /// discovery, on one object that outlives scene loads.
         /// </summary>
-        public static GameObject CreateNetworkManager()
+        public static void CreateNetworkManager()
         {
             GameObject player = Engine.Prefab("Player");
             player.AddComponent<NetworkIdentity>();
@@ -43,18 +43,15 @@ namespace example
             configuration.AddComponent<NetworkIdentity>();
             configuration.AddComponent<HeroGameConfiguration>();
 
-            GameObject managerObject = null;
             Engine.Build(() =>
             {
-                managerObject = new GameObject("NetworkManager");
+                GameObject managerObject = new GameObject("NetworkManager");
                 managerObject.AddComponent<HostTransport>();
                 HQNetworkManager manager = managerObject.AddComponent<HQNetworkManager>();
                 manager.playerPrefab = player;
                 Engine.SetField(manager, "hostSingletonPrefab", configuration);
                 managerObject.AddComponent<HQNetworkDiscovery>();
             });
-
-            return managerObject;
         }
 
         static void BuildArmoury()

@@ -14,7 +14,6 @@ namespace Mirror
 
         public GameObject playerPrefab;
 
-
         public NetworkManagerMode mode { get; private set; }
 
         public virtual void OnValidate() { }

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool done, endOfFrame;
         internal int waitFrame;
         internal double waitTime = -1;
-        internal bool realtime;
         internal Func<bool> until;
         internal Coroutine waitFor;
     }
@@ -66,7 +65,6 @@ namespace UnityEngine
             c.until = null;
             c.waitFor = null;
             c.waitTime = -1;
-            c.realtime = false;
             c.endOfFrame = false;
             c.waitFrame = Time.frameCount + 1;
             while (!c.done)
@@ -95,8 +93,7 @@ namespace UnityEngine
                         c.waitTime = Time.timeAsDouble + w.seconds;
                         return;
                     case WaitForSecondsRealtime w:
-                        c.waitTime = Time.realtimeAsDouble + w.seconds;
-                        c.realtime = true;
+                        c.waitTime = Time.timeAsDouble + w.seconds;
                         return;
                     case WaitForEndOfFrame:
                         c.endOfFrame = true;
@@ -143,7 +140,7 @@ namespace UnityEngine
                 }
             }
             if (c.waitTime >= 0)
-                return (c.realtime ? Time.realtimeAsDouble : Time.timeAsDouble) >= c.waitTime - 1e-9;
+                return Time.timeAsDouble >= c.waitTime - 1e-9;
             return true;
         }
 

@@ -8,24 +8,21 @@ namespace UnityEngine
     /// <summary>Virtual time: each Engine.Frame adds Engine.FrameDelta.</summary>
     public static class Time
     {
-        internal static double timeAsDouble, realtimeAsDouble;
-        public static float deltaTime { get; private set; } = Engine.FrameDelta;
-        public static float realtimeSinceStartup => (float)realtimeAsDouble;
+        internal static double timeAsDouble;
+        public static float deltaTime => Engine.FrameDelta;
+        public static float realtimeSinceStartup => (float)timeAsDouble;
         public static int frameCount { get; private set; }
 
         internal static void Advance()
         {
             frameCount++;
-            deltaTime = Engine.FrameDelta;
             timeAsDouble += Engine.FrameDelta;
-            realtimeAsDouble += Engine.FrameDelta;
         }
 
         internal static void Reset()
         {
-            timeAsDouble = realtimeAsDouble = 0;
+            timeAsDouble = 0;
             frameCount = 0;
-            deltaTime = Engine.FrameDelta;
         }
     }
 
