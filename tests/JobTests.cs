@@ -220,7 +220,11 @@ namespace tests
             Engine.Frames(2);
             Assert.Equal(new[] { new Vector3Int(3, 0, 2), new Vector3Int(4, 0, 2) }, Tiles("Path"));
             Assert.Contains(new Vector3Int(5, 0, 2), Tiles("Destination"));
+            // The mouse leaves the tiles: the path is cleared.
+            Point(9, 9);
+            Assert.Empty(Tiles("Path"));
 
+            Point(4, 2);
             Engine.Press(4, 2);
             List<Vector3Int> visited = new List<Vector3Int> { Cell(barbarian) };
             for (int i = 0; i < 40; i++)

@@ -146,10 +146,18 @@ public class TurnTests
         Assert.Equal(new[] { barbarian, elf, wizard, null, barbarian }, started);
         Assert.Same(barbarian, turns.CurrentTurn.HeroGameObject);
 
-        // A hero leaving in its own turn passes it on; the last hero leaving ends the mission.
-        turns.RemoveHeroTurns(barbarian);
+        // A hero dying in its own turn passes it on and leaves at the next change of turn.
+        barbarian.GetComponent<HeroStats>().TakeDamage(8);
+        turns.EndHeroTurn(barbarian);
         Assert.Same(elf, turns.CurrentTurn.HeroGameObject);
+        turns.EndHeroTurn(elf);
+        Engine.Frame();
+        Assert.True(barbarian == null);
+        Assert.Same(wizard, turns.CurrentTurn.HeroGameObject);
+
+        // A hero leaving in its own turn passes it on; the last hero leaving ends the mission.
         turns.RemoveHeroTurns(wizard);
+        Assert.False(turns.CurrentTurn.IsPlayerTurn);
         Assert.Equal(new[] { elf, null }, Order());
         Assert.False(failedPanel.activeSelf);
         turns.RemoveHeroTurns(elf);

@@ -14,6 +14,8 @@ namespace com.ixvoto.mirror
         [SerializeField]
         private GameObject hostSingletonPrefab = null;
         private GameObject serverSingletonInstance = null;
+        // Counts the players who joined since the server started, so a name is not given twice
+        private int playersJoined = 0;
 
         public event EventHandler ClientDisconnect;
 
@@ -147,6 +149,7 @@ namespace com.ixvoto.mirror
         /// </summary>
         public override void OnStartServer()
         {
+            playersJoined = 0;
             if (serverSingletonInstance != null) {
                 NetworkServer.Destroy(serverSingletonInstance);
                 serverSingletonInstance = null;
@@ -166,7 +169,7 @@ namespace com.ixvoto.mirror
             base.OnServerAddPlayer(conn);
             HQNetworkPlayer playerNetwork = conn.identity.GetComponent<HQNetworkPlayer>();
             HQNetworkPlayers.Instance.AddPlayer(playerNetwork);
-            playerNetwork.GetComponent<HQNetworkPlayerUserName>().SetPlayerName($"Player {HQNetworkPlayers.Instance.Players.Count}");
+            playerNetwork.GetComponent<HQNetworkPlayerUserName>().SetPlayerName($"Player {++playersJoined}");
             playerNetwork.SetIsHost(HQNetworkPlayers.Instance.Players.Count == 1);
         }
 

@@ -70,6 +70,8 @@ namespace UnityEngine
         /// <summary>Runs the first step now, the rest in later frames.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         /// <summary>Calls the method (private ones too) after the given seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Coroutines.Invoke(this, methodName, time);
     }

@@ -92,8 +92,8 @@ namespace com.ixvoto.gameplay.characters
 
             var pathList = new System.Collections.Generic.List<Vector3Int>(path);
 
-            // The loop walks backwards so that RemoveAt does not shift the indexes still to be
-            // visited.
+            // The loop walks backwards and drops only the cells at the end of the path where the
+            // enemy may not stop; cells it only passes through stay.
             for (var i = path.Length - 1; i >= 0; i--)
             {
                 var position = path[i];
@@ -102,6 +102,10 @@ namespace com.ixvoto.gameplay.characters
                     CollisionTest.ENEMY_DISALLOW_MOVEMENT_END_ARRAY))
                 {
                     pathList.RemoveAt(i);
+                }
+                else
+                {
+                    break;
                 }
             }
 

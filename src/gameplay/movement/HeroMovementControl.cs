@@ -113,9 +113,11 @@ namespace com.ixvoto.gameplay.movement
         /// <summary>
         /// Hook into all event handlers necessary to process movement
         /// </summary>
-        [ClientCallback]
         private void OnEnable()
         {
+            // Door events are raised on the server, which may be running without a client.
+            HeroDoorOpener.ServerDoorOpened += HandleServerHeroOpenedDoor;
+
             if (!NetworkClient.active)
             {
                 return;
@@ -126,16 +128,16 @@ namespace com.ixvoto.gameplay.movement
 
             HeroController.ClientBusyChanged += HandleClientControllerBusyChanged;
             HeroTurnEvents.ClientEventsUpdated += HeroTurnEvents_ClientEventsUpdated;
-
-            HeroDoorOpener.ServerDoorOpened += HandleServerHeroOpenedDoor;
         }
 
         /// <summary>
         /// Unhook from all event handlers.
         /// </summary>
-        [ClientCallback]
         private void OnDisable()
         {
+            // Door events are raised on the server, which may be running without a client.
+            HeroDoorOpener.ServerDoorOpened -= HandleServerHeroOpenedDoor;
+
             if (!NetworkClient.active)
             {
                 return;
@@ -146,8 +148,6 @@ namespace com.ixvoto.gameplay.movement
 
             HeroController.ClientBusyChanged -= HandleClientControllerBusyChanged;
             HeroTurnEvents.ClientEventsUpdated -= HeroTurnEvents_ClientEventsUpdated;
-
-            HeroDoorOpener.ServerDoorOpened -= HandleServerHeroOpenedDoor;
         }
 
 

@@ -54,6 +54,9 @@ namespace com.ixvoto.gameplay.movement
         {
             moverHovered = objectHovered;
             moverSelected = objectSelected;
+            // The hover handler belongs to the owning HeroMovementControl, which LateUpdate tells
+            // when the mouse leaves this tile.
+            heroMovementControl = objectHovered?.Target as HeroMovementControl;
         }
 
         /// <summary>
@@ -88,8 +91,6 @@ namespace com.ixvoto.gameplay.movement
             // selection is cleared.
             if (inSelection && selectionTick != Time.frameCount)
             {
-                // heroMovementControl is never assigned in this class, so this clear runs only if
-                // it is set from elsewhere.
                 if (heroMovementControl != null)
                 {
                     heroMovementControl.ClearPathSelection();

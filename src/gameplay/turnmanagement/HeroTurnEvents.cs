@@ -63,7 +63,7 @@ namespace com.ixvoto.gameplay.turnmanagement
             {
                 // Clearing before adding leaves TurnStartEvent as the first entry of every turn.
                 ClearEvents();
-                turnEvents.Add(new TurnStartEvent());
+                AddEvent(new TurnStartEvent());
             }
         }
 

@@ -28,6 +28,8 @@ namespace com.ixvoto.gameplay.ui
         /// same index.
         /// </summary>
         private List<DieRoller6Sided> activeDice = new List<DieRoller6Sided>();
+        // The pending hide of the last roll, stopped when a new roll starts before it runs
+        private Coroutine hideUI;
 
         private void Awake()
         {
@@ -41,6 +43,10 @@ namespace com.ixvoto.gameplay.ui
         /// </summary>
         public void StartDiceRoll(int diceCount)
         {
+            if (hideUI != null)
+            {
+                StopCoroutine(hideUI);
+            }
             soundEffectPlayer.PlayAudio(diceShaking);
             SetAllActivatorsState(true);
             // Hides every die first so slots left over from an earlier roll with more dice don't
@@ -86,7 +92,7 @@ namespace com.ixvoto.gameplay.ui
                 activeDice[i].StopDie(diceValue);
             }
 
-            StartCoroutine(DelayToHideUI());
+            hideUI = StartCoroutine(DelayToHideUI());
         }
 
 
