@@ -28,7 +28,9 @@ namespace com.ixvoto.gameplay.ui
         /// same index.
         /// </summary>
         private List<DieRoller6Sided> activeDice = new List<DieRoller6Sided>();
-        // The pending hide of the last roll, stopped when a new roll starts before it runs
+        /// <summary>
+        /// The pending hide of the last roll, stopped when a new roll starts before it runs.
+        /// </summary>
         private Coroutine hideUI;
 
         private void Awake()
