@@ -47,7 +47,7 @@ namespace com.ixvoto.gameplay.turnmanagement.turnvalidators
                 {
                     // Spear trap events that did no damage leave the action allowed; only
                     // DamageTaken above zero blocks it.
-                    if(turnEvent as TriggerSpearTrapEvent is TriggerSpearTrapEvent spearTrapEvent)
+                    if(turnEvent is TriggerSpearTrapEvent spearTrapEvent)
                     {
                         if(spearTrapEvent.DamageTaken > 0)
                         {
@@ -98,7 +98,7 @@ namespace com.ixvoto.gameplay.turnmanagement.turnvalidators
 
                 if(turnEvent.EventType == HeroTurnEventType.TriggerSpearTrap)
                 {
-                    if(turnEvent as TriggerSpearTrapEvent is TriggerSpearTrapEvent spearTrapEvent)
+                    if(turnEvent is TriggerSpearTrapEvent spearTrapEvent)
                     {
                         if(spearTrapEvent.DamageTaken > 0)
                         {
@@ -200,7 +200,7 @@ namespace com.ixvoto.gameplay.turnmanagement.turnvalidators
 
                 if(turnEvent.EventType == HeroTurnEventType.TriggerSpearTrap)
                 {
-                    if(turnEvent as TriggerSpearTrapEvent is TriggerSpearTrapEvent spearTrapEvent)
+                    if(turnEvent is TriggerSpearTrapEvent spearTrapEvent)
                     {
                         if(spearTrapEvent.DamageTaken > 0)
                         {
@@ -258,7 +258,7 @@ namespace com.ixvoto.gameplay.turnmanagement.turnvalidators
 
                 if(turnEvent.EventType == HeroTurnEventType.TriggerSpearTrap)
                 {
-                    if(turnEvent as TriggerSpearTrapEvent is TriggerSpearTrapEvent spearTrapEvent)
+                    if(turnEvent is TriggerSpearTrapEvent spearTrapEvent)
                     {
                         if(spearTrapEvent.DamageTaken > 0)
                         {
@@ -311,7 +311,7 @@ namespace com.ixvoto.gameplay.turnmanagement.turnvalidators
 
                 if(turnEvent.EventType == HeroTurnEventType.TriggerSpearTrap)
                 {
-                    if(turnEvent as TriggerSpearTrapEvent is TriggerSpearTrapEvent spearTrapEvent)
+                    if(turnEvent is TriggerSpearTrapEvent spearTrapEvent)
                     {
                         if(spearTrapEvent.DamageTaken > 0)
                         {
@@ -366,7 +366,7 @@ namespace com.ixvoto.gameplay.turnmanagement.turnvalidators
 
                 if(turnEvent.EventType == HeroTurnEventType.TriggerSpearTrap)
                 {
-                    if(turnEvent as TriggerSpearTrapEvent is TriggerSpearTrapEvent spearTrapEvent)
+                    if(turnEvent is TriggerSpearTrapEvent spearTrapEvent)
                     {
                         if(spearTrapEvent.DamageTaken > 0)
                         {
@@ -427,14 +427,14 @@ namespace com.ixvoto.gameplay.turnmanagement.turnvalidators
             {
                 if(turnEvent.EventType == HeroTurnEventType.RollMovementCompleted)
                 {
-                    if(turnEvent as RollMovementCompletedEvent is RollMovementCompletedEvent movementCompletedEvent)
+                    if(turnEvent is RollMovementCompletedEvent movementCompletedEvent)
                     {
                         movementRemaining = movementCompletedEvent.MovementAmount;
                     }
                 }
                 if(turnEvent.EventType == HeroTurnEventType.MovementStepCompleted)
                 {
-                    if(turnEvent as MovementStepCompletedEvent is MovementStepCompletedEvent movementStepEvent)
+                    if(turnEvent is MovementStepCompletedEvent movementStepEvent)
                     {
                         // Example: a roll of 8 followed by three decrementing steps leaves 5.
                         // Steps that do not decrement, such as a free move, cost nothing.
@@ -452,7 +452,7 @@ namespace com.ixvoto.gameplay.turnmanagement.turnvalidators
 
                 if(turnEvent.EventType == HeroTurnEventType.TriggerSpearTrap)
                 {
-                    if(turnEvent as TriggerSpearTrapEvent is TriggerSpearTrapEvent spearTrapEvent)
+                    if(turnEvent is TriggerSpearTrapEvent spearTrapEvent)
                     {
                         if(spearTrapEvent.DamageTaken > 0)
                         {
