@@ -17,8 +17,8 @@ namespace com.ixvoto.gameplay.inventory
         /// </summary>
         public int MaxAcceptable(InventoryItem item)
         {
-            ConsumableItem il = item as ConsumableItem;
-            if(il==null)
+            ConsumableItem consumableItem = item as ConsumableItem;
+            if(consumableItem==null)
             {
                 return 0;
             }

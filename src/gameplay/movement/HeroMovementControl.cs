@@ -256,15 +256,15 @@ namespace com.ixvoto.gameplay.movement
                 // The queue grows one step at a time along the hovered path, so when the clicked
                 // tile is reached it holds the path up to and including that tile. For a path A,
                 // B, C and a click on B, Move gets A, B.
-                Queue<Vector3Int> temp = new Queue<Vector3Int>();
+                Queue<Vector3Int> pathToTile = new Queue<Vector3Int>();
                 foreach (Vector3Int step in lastPath)
                 {
-                    temp.Enqueue(step);
+                    pathToTile.Enqueue(step);
                     if (step == pos)
                     {
                         // The loop does not break here, so if the clicked tile appeared twice in
                         // the path, Move would be called once per match.
-                        heroController.Move(temp);
+                        heroController.Move(pathToTile);
                     }
                 }
             }

@@ -51,15 +51,15 @@ namespace com.ixvoto.gameplay.turnmanagement
         /// Clears only when this hero's own turn ends; enemy turns and other heroes' turns leave
         /// the list alone.
         /// </summary>
-        private void TurnManager_ServerTurnEnded(TurnManager.GameTurn obj)
+        private void TurnManager_ServerTurnEnded(TurnManager.GameTurn turn)
         {
-            if (obj.IsPlayerTurn && obj.HeroGameObject == gameObject)
+            if (turn.IsPlayerTurn && turn.HeroGameObject == gameObject)
                 ClearEvents();
         }
 
-        private void TurnManager_ServerTurnStarted(TurnManager.GameTurn obj)
+        private void TurnManager_ServerTurnStarted(TurnManager.GameTurn turn)
         {
-            if (obj.IsPlayerTurn && obj.HeroGameObject == gameObject)
+            if (turn.IsPlayerTurn && turn.HeroGameObject == gameObject)
             {
                 // Clearing before adding leaves TurnStartEvent as the first entry of every turn.
                 ClearEvents();

@@ -66,9 +66,9 @@ namespace com.ixvoto.gameplay.ui
             {
                 // The upper bound is exclusive, so the pick is always a valid index into the
                 // shrinking list.
-                int randomReplace = UnityEngine.Random.Range(0, availableDieIndices.Count);
-                activeDice.Add(dice[availableDieIndices[randomReplace]]);
-                availableDieIndices.RemoveAt(randomReplace);
+                int randomIndex = UnityEngine.Random.Range(0, availableDieIndices.Count);
+                activeDice.Add(dice[availableDieIndices[randomIndex]]);
+                availableDieIndices.RemoveAt(randomIndex);
             }
 
             foreach (DieRoller6Sided d in activeDice)
@@ -90,8 +90,7 @@ namespace com.ixvoto.gameplay.ui
 
             for (int i = 0; i < diceOutcome.Length; i++)
             {
-                int diceValue = diceOutcome[i];
-                activeDice[i].StopDie(diceValue);
+                activeDice[i].StopDie(diceOutcome[i]);
             }
 
             hideUI = StartCoroutine(DelayToHideUI());

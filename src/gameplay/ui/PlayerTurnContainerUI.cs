@@ -87,15 +87,13 @@ namespace com.ixvoto.gameplay.ui
             }
 
             TurnManager tm = FindObjectOfType<TurnManager>();
-            System.Collections.ObjectModel.ReadOnlyCollection<TurnManager.GameTurn> turns = tm.Turns;
-            TurnManager.GameTurn currentTurn = tm.CurrentTurn;
 
-            foreach (TurnManager.GameTurn t in turns)
+            foreach (TurnManager.GameTurn t in tm.Turns)
             {
                 if (t.IsPlayerTurn)
                 {
-                    GameObject gameObject = GameObject.Instantiate(playerTurnContainerPrefab, containerObject.transform);
-                    PlayerTurnObjectUI nodeUi = gameObject.GetComponent<PlayerTurnObjectUI>();
+                    GameObject node = GameObject.Instantiate(playerTurnContainerPrefab, containerObject.transform);
+                    PlayerTurnObjectUI nodeUi = node.GetComponent<PlayerTurnObjectUI>();
                     nodeUi.InitializeActor(t.HeroGameObject);
                     // Every node starts inactive; TurnStarted then marks the current one.
                     nodeUi.SetTurnActive(false);
@@ -103,12 +101,12 @@ namespace com.ixvoto.gameplay.ui
             }
         }
 
-        private void TurnManager_ClientTurnEnded(TurnManager.GameTurn obj)
+        private void TurnManager_ClientTurnEnded(TurnManager.GameTurn turn)
         {
             TurnEnded();
         }
 
-        private void TurnManager_ClientTurnStarted(TurnManager.GameTurn obj)
+        private void TurnManager_ClientTurnStarted(TurnManager.GameTurn turn)
         {
             TurnStarted();
         }

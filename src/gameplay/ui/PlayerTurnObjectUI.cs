@@ -1,3 +1,4 @@
+using com.ixvoto.common.types;
 using com.ixvoto.gameplay.characters;
 using TMPro;
 using UnityEngine;
@@ -99,21 +100,21 @@ namespace com.ixvoto.gameplay.ui
             heroNameText.text = heroName;
         }
 
-        void SetHeroPhoto(common.types.HeroType heroType)
+        void SetHeroPhoto(HeroType heroType)
         {
             // A hero type not listed keeps whatever texture the image already had.
             switch (heroType)
             {
-                case common.types.HeroType.Barbarian:
+                case HeroType.Barbarian:
                     heroPhotoImage.texture = barbarianPhoto;
                     break;
-                case common.types.HeroType.Dwarf:
+                case HeroType.Dwarf:
                     heroPhotoImage.texture = dwarfPhoto;
                     break;
-                case common.types.HeroType.Elf:
+                case HeroType.Elf:
                     heroPhotoImage.texture = elfPhoto;
                     break;
-                case common.types.HeroType.Wizard:
+                case HeroType.Wizard:
                     heroPhotoImage.texture = wizardPhoto;
                     break;
                 default:
@@ -121,43 +122,43 @@ namespace com.ixvoto.gameplay.ui
             }
         }
 
-        private void HeroStats_ClientHealthUpdated(HeroStats arg1, int arg2)
+        private void HeroStats_ClientHealthUpdated(HeroStats sender, int value)
         {
             // Events for other heroes are ignored, which stops each node showing another hero's
             // values.
-            if (arg1 != heroStats)
+            if (sender != heroStats)
                 return;
 
             UpdateHeroStats();
         }
 
-        private void HeroStats_ClientMindPointsUpdated(HeroStats arg1, int arg2)
+        private void HeroStats_ClientMindPointsUpdated(HeroStats sender, int value)
         {
-            if (arg1 != heroStats)
+            if (sender != heroStats)
                 return;
 
             UpdateHeroStats();
         }
 
-        private void HeroStats_ClientBodyPointsUpdated(HeroStats arg1, int arg2)
+        private void HeroStats_ClientBodyPointsUpdated(HeroStats sender, int value)
         {
-            if (arg1 != heroStats)
+            if (sender != heroStats)
                 return;
 
             UpdateHeroStats();
         }
 
-        private void HeroStats_ClientDefendDiceUpdated(HeroStats arg1, int arg2)
+        private void HeroStats_ClientDefendDiceUpdated(HeroStats sender, int value)
         {
-            if (arg1 != heroStats)
+            if (sender != heroStats)
                 return;
 
             UpdateHeroStats();
         }
 
-        private void HeroStats_ClientAttackDiceUpdated(HeroStats arg1, int arg2)
+        private void HeroStats_ClientAttackDiceUpdated(HeroStats sender, int value)
         {
-            if (arg1 != heroStats)
+            if (sender != heroStats)
                 return;
 
             UpdateHeroStats();
