@@ -19,10 +19,7 @@ namespace com.ixvoto.gameplay.characters
         /// </summary>
         public bool CanAttackAHero()
         {
-            Vector3 startingDestination = transform.position;
-            Vector3Int roundedPosition = Vector3Int.RoundToInt(startingDestination);
-
-            return CanAttackAHero(roundedPosition);
+            return CanAttackAHero(Vector3Int.RoundToInt(transform.position));
         }
 
         public bool CanAttackAHero(Vector3Int curPosition)

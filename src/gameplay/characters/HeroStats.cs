@@ -235,7 +235,7 @@ namespace com.ixvoto.gameplay.characters
 
             ServerSetAttackDice(Mathf.Max(1, equipment.GetAttackDice()));
             ServerSetDefendDice(Mathf.Max(1, equipment.GetDefendDice()));
-            ServerSetMovementDice(Mathf.Max(1, equipment.GetMovementDice()));
+            ServerSetMovementDice(Mathf.Max(GameConstants.MIN_MOVEMENT_DICE_AMOUNT, equipment.GetMovementDice()));
         }
 
         /// <summary>
@@ -244,7 +244,7 @@ namespace com.ixvoto.gameplay.characters
         /// fire theirs.
         /// </summary>
         [Server]
-        private void ServerInitializeState(common.types.HeroType heroType)
+        private void ServerInitializeState(HeroType heroType)
         {
             if (!NetworkServer.active)
             {

@@ -25,7 +25,7 @@ namespace com.ixvoto.gameplay.turnmanagement
         [SerializeField]
         private float firstTurnDelay = 1.0f;
 
-        public TurnManager.GameTurn CurrentTurn
+        public GameTurn CurrentTurn
         {
             get { return this.currentTurn; }
         }
@@ -34,7 +34,7 @@ namespace com.ixvoto.gameplay.turnmanagement
         /// Wraps the synced list on every read, so callers see the live turns but cannot add or
         /// remove them.
         /// </summary>
-        public ReadOnlyCollection<TurnManager.GameTurn> Turns
+        public ReadOnlyCollection<GameTurn> Turns
         {
             get { return new ReadOnlyCollection<GameTurn>(this.turns); }
         }
@@ -45,7 +45,7 @@ namespace com.ixvoto.gameplay.turnmanagement
         public static event Action<GameTurn> ClientTurnEnded;
         public static event Action<GameTurn> ClientTurnStarted;
 
-        private TurnManager.GameTurn clientPreviousTurn;
+        private GameTurn clientPreviousTurn;
 
         /// <summary>
         /// Rebuilds the turn list from scratch; with no HeroActor in the scene it returns before
@@ -74,7 +74,7 @@ namespace com.ixvoto.gameplay.turnmanagement
                 // FirstOrDefault returns null when no HeroActor matches this hero type, and
                 // reading gameObject on it then throws, so every hero in TurnOrder needs an actor
                 // in the scene.
-                TurnManager.GameTurn heroTurn = new TurnManager.GameTurn()
+                GameTurn heroTurn = new GameTurn()
                 {
                     IsPlayerTurn = true,
                     Player = heroConfiguration.GetPlayerControllingHero(hero),
@@ -88,7 +88,7 @@ namespace com.ixvoto.gameplay.turnmanagement
             }
 
             // Set up the Quest Lord's turn
-            TurnManager.GameTurn questLordTurn = new TurnManager.GameTurn()
+            GameTurn questLordTurn = new GameTurn()
             {
                 IsPlayerTurn = false,
                 Player = null,
@@ -162,7 +162,7 @@ namespace com.ixvoto.gameplay.turnmanagement
         }
 
         [SyncVar(hook = nameof(CurrentTurnUpdated))]
-        private TurnManager.GameTurn currentTurn;
+        private GameTurn currentTurn;
 
         /// <summary>
         /// Moves to the next turn, wrapping after the Quest Lord back to the first hero, skipping
@@ -210,7 +210,7 @@ namespace com.ixvoto.gameplay.turnmanagement
 
             // The index should now point to the correct next player and turn; it is read before
             // dead heroes' turns are removed, which shifts the list
-            TurnManager.GameTurn nextTurn = turns[currentTurnIndex];
+            GameTurn nextTurn = turns[currentTurnIndex];
 
             // Kill off any of the hero's that are out of commission
             this.KillOffDeadPlayers();
@@ -263,7 +263,7 @@ namespace com.ixvoto.gameplay.turnmanagement
         /// turn has no previous turn, so it fires no ending event.
         /// </summary>
         [Server]
-        private void ServerStartTurn(TurnManager.GameTurn gameTurn, bool isFirstTurn = false)
+        private void ServerStartTurn(GameTurn gameTurn, bool isFirstTurn = false)
         {
             // Turn off the turn for the current player, but not for the first turn
             if(!isFirstTurn)
@@ -294,7 +294,7 @@ namespace com.ixvoto.gameplay.turnmanagement
         /// the new one, in that order.
         /// </summary>
         [Client]
-        private void CurrentTurnUpdated(TurnManager.GameTurn oldTurn, TurnManager.GameTurn newTurn)
+        private void CurrentTurnUpdated(GameTurn oldTurn, GameTurn newTurn)
         {
 
             ClientTurnEnded?.Invoke(oldTurn);
@@ -302,7 +302,7 @@ namespace com.ixvoto.gameplay.turnmanagement
             ClientTurnStarted?.Invoke(newTurn);
         }
 
-        private readonly SyncList<TurnManager.GameTurn> turns = new SyncList<GameTurn>();
+        private readonly SyncList<GameTurn> turns = new SyncList<GameTurn>();
 
         public override void OnStartServer()
         {

@@ -120,7 +120,7 @@ namespace com.ixvoto.quest.common
 
             bool didTrigger = false;
 
-            if (CollisionTest.CellContains(Vector3Int.RoundToInt(currentPosition), CollisionTest.TRIGGERABLE_TRAP_ARRAY, out Collider hit)) {
+            if (CollisionTest.CellContains(currentPosition, CollisionTest.TRIGGERABLE_TRAP_ARRAY, out Collider hit)) {
                 var trapHandler = hit.GetComponentInParent<SearchableTrap>();
                 if (trapHandler != null) {
                     trapHandler.ServerTriggerTrap(characterObject);
