@@ -86,9 +86,8 @@ namespace example
             GameObject page = Make.Obj("Multiplayer LAN Page");
             MultiplayerLanPageController controller = page.AddComponent<MultiplayerLanPageController>();
             Make.Text("LAN Title", page.transform, "Games on the LAN");
-            GameObject games = Make.Obj("Games", page.transform);
             Engine.SetField(controller, "gameRowPrefab", row);
-            Engine.SetField(controller, "gameRowHost", games.transform);
+            Engine.SetField(controller, "gameRowHost", Make.Obj("Games", page.transform).transform);
         }
     }
 

@@ -53,8 +53,7 @@ namespace Mirror
 
         internal void SnapshotSyncVars()
         {
-            (FieldInfo field, MethodInfo hook)[] syncVars = SyncVars();
-            syncVarValues = syncVars.Select(syncVar => syncVar.field.GetValue(this)).ToArray();
+            syncVarValues = SyncVars().Select(syncVar => syncVar.field.GetValue(this)).ToArray();
         }
 
         /// <summary>Calls the hook of each SyncVar whose value changed since last seen (on a client).</summary>

@@ -39,9 +39,9 @@ namespace UnityEngine
         {
             if (active == value)
                 return;
-            bool was = activeInHierarchy;
+            bool wasActive = activeInHierarchy;
             active = value;
-            Engine.ActiveChanged(this, was);
+            Engine.ActiveChanged(this, wasActive);
         }
 
         internal Component Attach(Component c)

@@ -25,21 +25,21 @@ namespace UnityEngine
         {
             if (parent == parentTransform)
                 return;
-            bool was = gameObject.activeInHierarchy;
+            bool wasActive = gameObject.activeInHierarchy;
             Vector3 world = position;
             Unlink();
             Link(parent);
             if (worldPositionStays)
                 position = world;
-            Engine.ActiveChanged(gameObject, was);
+            Engine.ActiveChanged(gameObject, wasActive);
         }
 
         /// <summary>Puts this last under the parent, or last among the scene's roots.</summary>
-        internal void Link(Transform parent)
+        internal void Link(Transform newParent)
         {
-            parentTransform = parent;
-            if (parent != null)
-                parent.children.Add(this);
+            parentTransform = newParent;
+            if (newParent != null)
+                newParent.children.Add(this);
             else if (gameObject.isPrefab)
                 Engine.prefabs.Add(gameObject);
             else

@@ -138,11 +138,11 @@ namespace com.ixvoto.gameplay.characters
         /// The spell and callback are taken when the cast starts, since the UI may clear them
         /// while the server works.
         /// </summary>
-        private IEnumerator ClientRunCastSpell(SpellCard spell, Action cast, GameObject target)
+        private IEnumerator ClientRunCastSpell(SpellCard spell, Action afterCast, GameObject target)
         {
             yield return RunOnServer(() => CmdCastSpell(spell.GetSpellId(), target));
 
-            cast?.Invoke();
+            afterCast?.Invoke();
             SetCastSpellActive(false, null, null);
         }
 

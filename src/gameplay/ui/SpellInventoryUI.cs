@@ -52,14 +52,14 @@ namespace com.ixvoto.gameplay.ui
                 TMP_Text header = Instantiate<TMP_Text>(groupHeaderPrefab, contentHost);
                 header.text = $"{group.FamilyName} ({group.HeroName})";
 
-                foreach (SpellInventorySpellDisplayConfig spell in group.Spells)
+                foreach (SpellInventorySpellDisplayConfig spellDisplay in group.Spells)
                 {
-                    SpellCard card = spell.Spell;
+                    SpellCard card = spellDisplay.Spell;
 
                     Button spellButton = Instantiate<Button>(spellButtonPrefab, contentHost);
                     spellButton.gameObject.name = card.GetSpellName();
                     spellButton.GetComponentInChildren<TMP_Text>(true).text = card.GetSpellName();
-                    spellButton.interactable = spell.Castable;
+                    spellButton.interactable = spellDisplay.Castable;
                     spellButton.onClick.AddListener(() => SpellClicked(card));
                 }
             }
