@@ -24,7 +24,7 @@ namespace com.ixvoto.gameplay.characters
 
         public bool CanAttackAHero(Vector3Int curPosition)
         {
-            return AttackLogic.IsValidEnemyAttack(curPosition, out var hero);
+            return AttackLogic.IsValidEnemyAttack(curPosition, out _);
         }
 
         /// <summary>
